@@ -1,4 +1,3 @@
-using BrinoNex.Mobile.CustomRenderer;
 using Xamarin.Forms;
 
 namespace BrinoNex.Mobile.Pages

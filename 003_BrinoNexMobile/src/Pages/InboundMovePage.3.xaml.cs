@@ -1,7 +1,4 @@
 using Plugin.SimpleAudioPlayer;
-using BrinoNex.ApiModels.Internal;
-using BrinoNex.Mobile.Managers;
-using BrinoNex.Mobile.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,7 +6,6 @@ namespace BrinoNex.Mobile.Pages
 {
     // Learn more about making custom code visible in the Xamarin.Forms previewer
     // by visiting https://aka.ms/xamarinforms-previewer
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InboundMovePage : ContentPage
     {
         private DataTemplate CreateMovedUnitTemplate()
@@ -55,20 +51,6 @@ namespace BrinoNex.Mobile.Pages
 
                 return new ViewCell { View = grid };
             });
-        }
-
-        /// <summary>
-        /// Looks in the page's own resources first, then the application's, so a page-level style
-        /// with the same key overrides the shared one. Returns null when neither has the key or the
-        /// value is not a Style, and the label then keeps default styling.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value as Style;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value as Style;
-            return null;
         }
     }
 }

@@ -5,11 +5,7 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
-using Acr.UserDialogs;
-
 using BrinoNex.ApiModels;
-using BrinoNex.ApiModels.Messages;
-using BrinoNex.ApiModels.Resources;
 
 using BrinoNex.Mobile.Controls;
 
@@ -17,14 +13,8 @@ using CALVINEX.Gestures;
 
 namespace BrinoNex.Mobile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InboundMovePage : Xamarin.Forms.ContentPage
 	{
-		public InboundMovePage ()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// Looks up a style on this page first, then falls back to the application resources. An
 		/// unknown key in both places makes the indexer throw, and a non-Style value makes the cast

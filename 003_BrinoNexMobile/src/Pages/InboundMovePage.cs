@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 
-using Acr.UserDialogs;
-
 using Plugin.SimpleAudioPlayer;
 
 using BrinoNex.ApiModels;
 using BrinoNex.Mobile.Controls;
-using BrinoNex.Mobile.Discovery;
 using BrinoNex.Mobile.ViewModels;
 
 using Xamarin.Forms;
@@ -16,68 +13,13 @@ using Xamarin.Forms.Xaml;
 
 namespace BrinoNex.Mobile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InboundMovePage : ContentPage
     {
-        public InboundMovePage()
-        {
-            this.InitializeComponent();
-        }
-
-        /// <summary>
-        /// Looks up the view model on every event instead of caching it, so it always uses the
-        /// current BindingContext. The cast yields null for any other context type, and the await
-        /// would then throw.
-        /// </summary>
-        async void locationEntry_Completed(object sender, EventArgs e)
-        {
-            var inboundViewModel = BindingContext as InboundMoveViewModel;
-
-            await inboundViewModel.ProcessLocationEntryCommandAsync(locationEntry.Text);
-        }
-        async void ssccEntry_Completed(object sender, EventArgs e)
-        {
-            var inboundViewModel = BindingContext as InboundMoveViewModel;
-
-            await inboundViewModel.ProcessSsccEntryCommandAsync(ssccEntry.Text);
-        }
-
-        /// <summary>
-        /// Switches to location mode: hides the SSCC entry and HOLD, shows the location entry and
-        /// move button. The location is submitted before focus moves, so pending input is
-        /// processed.
-        /// </summary>
-        async void up_Pressed(object sender, EventArgs e)
-        {
-            var inboundViewModel = BindingContext as InboundMoveViewModel;
-
-            ssccFrame.IsVisible = false;
-            locationEntry.IsVisible = true;
-            holdButton.IsVisible = false;
-            moveButton.IsVisible = true;
-
-            await inboundViewModel.ProcessLocationEntryCommandAsync(locationEntry.Text);
-
-            locationEntry.Focus();
-        }
-        /// <summary>
-        /// Back to SSCC mode. The location is submitted before the SSCC entry is cleared and
-        /// focused, ready for the next label scan.
-        /// </summary>
-        async void down_Pressed(object sender, EventArgs e)
-        {
-            var inboundViewModel = BindingContext as InboundMoveViewModel;
-
-            ssccFrame.IsVisible = true;
-            locationEntry.IsVisible = false;
-            holdButton.IsVisible = true;
-            moveButton.IsVisible = false;
-
-            await inboundViewModel.ProcessLocationEntryCommandAsync(locationEntry.Text);
-
-            ssccEntry.Text = "";
-            ssccEntry.Focus();
-        }
+        private SVEntry ssccEntry;
+        private Frame ssccFrame;
+        private SVEntry locationEntry;
+        private Button holdButton;
+        private Button moveButton;
 
         private void InitializeComponent()
         {
@@ -192,13 +134,7 @@ namespace BrinoNex.Mobile.Pages
             Grid.SetRowSpan(ticketStockLineList, 2);
             ticketStockLineList.SetBinding(ListView.ItemsSourceProperty, "TicketStockLineViewModels");
             ticketStockLineList.SetBinding(ListView.SelectedItemProperty, "SelectedTicketStockLine", BindingMode.TwoWay);
-            var ticketStockLineTemplate = new DataTemplate();
-            ((IDataTemplate)ticketStockLineTemplate).LoadTemplate = new TicketStockLineTemplate
-            {
-                parentValues = new object[] { ticketStockLineTemplate, ticketStockLineList, tabletGrid, idiomContent, contentLayout, mainGrid, this },
-                root = this
-            }.LoadDataTemplate;
-            ticketStockLineList.ItemTemplate = ticketStockLineTemplate;
+            ticketStockLineList.ItemTemplate = CreateScanItemTemplate();
             tabletGrid.Children.Add(ticketStockLineList);
 
             var tabletUnitsGrid = SectionGrid(0, 1, 300);
@@ -206,13 +142,7 @@ namespace BrinoNex.Mobile.Pages
             tabletUnitsGrid.Children.Add(TitleLabel("Locatie:", 0, 1));
             tabletUnitsGrid.Children.Add(Divider());
             var tabletUnitsList = ScanList("ScannedUnits");
-            var tabletUnitsTemplate = new DataTemplate();
-            ((IDataTemplate)tabletUnitsTemplate).LoadTemplate = new TabletScannedUnitsTemplate
-            {
-                parentValues = new object[] { tabletUnitsTemplate, tabletUnitsList, tabletUnitsGrid, tabletGrid, idiomContent, contentLayout, mainGrid, this },
-                root = this
-            }.LoadDataTemplate;
-            tabletUnitsList.ItemTemplate = tabletUnitsTemplate;
+            tabletUnitsList.ItemTemplate = CreateMovedUnitTemplate();
             tabletUnitsGrid.Children.Add(tabletUnitsList);
             tabletGrid.Children.Add(tabletUnitsGrid);
 
@@ -222,13 +152,7 @@ namespace BrinoNex.Mobile.Pages
             tabletLabelsGrid.Children.Add(TitleLabel("Barcode:", 0, 1));
             tabletLabelsGrid.Children.Add(Divider());
             var tabletLabelsList = ScanList("ScanLabels");
-            var tabletLabelsTemplate = new DataTemplate();
-            ((IDataTemplate)tabletLabelsTemplate).LoadTemplate = new TabletScanLabelsTemplate
-            {
-                parentValues = new object[] { tabletLabelsTemplate, tabletLabelsList, tabletLabelsGrid, tabletGrid, idiomContent, contentLayout, mainGrid, this },
-                root = this
-            }.LoadDataTemplate;
-            tabletLabelsList.ItemTemplate = tabletLabelsTemplate;
+            tabletLabelsList.ItemTemplate = CreateUnitCodeTemplate();
             tabletLabelsGrid.Children.Add(tabletLabelsList);
             tabletLabelsGrid.Children.Add(TitleLabel("Laatst gescand", 3, 0));
             var lastLocationLabel = TitleLabel(null, 3, 1);
@@ -271,13 +195,7 @@ namespace BrinoNex.Mobile.Pages
             phoneUnitsGrid.Children.Add(TitleLabel("Locatie:", 0, 1));
             phoneUnitsGrid.Children.Add(Divider());
             var phoneUnitsList = ScanList("ScannedUnits");
-            var phoneUnitsTemplate = new DataTemplate();
-            ((IDataTemplate)phoneUnitsTemplate).LoadTemplate = new PhoneScannedUnitsTemplate
-            {
-                parentValues = new object[] { phoneUnitsTemplate, phoneUnitsList, phoneUnitsGrid, phoneGrid, idiomContent, contentLayout, mainGrid, this },
-                root = this
-            }.LoadDataTemplate;
-            phoneUnitsList.ItemTemplate = phoneUnitsTemplate;
+            phoneUnitsList.ItemTemplate = UnitMovementItemTemplate;
             phoneUnitsGrid.Children.Add(phoneUnitsList);
             phoneGrid.Children.Add(phoneUnitsGrid);
 
@@ -286,13 +204,7 @@ namespace BrinoNex.Mobile.Pages
             phoneLabelsGrid.Children.Add(TitleLabel("Barcode:", 0, 1));
             phoneLabelsGrid.Children.Add(Divider());
             var phoneLabelsList = ScanList("ScanLabels");
-            var phoneLabelsTemplate = new DataTemplate();
-            ((IDataTemplate)phoneLabelsTemplate).LoadTemplate = new PhoneScanLabelsTemplate
-            {
-                parentValues = new object[] { phoneLabelsTemplate, phoneLabelsList, phoneLabelsGrid, phoneGrid, idiomContent, contentLayout, mainGrid, this },
-                root = this
-            }.LoadDataTemplate;
-            phoneLabelsList.ItemTemplate = phoneLabelsTemplate;
+            phoneLabelsList.ItemTemplate = StartCodeItemTemplate;
             phoneLabelsGrid.Children.Add(phoneLabelsList);
             phoneGrid.Children.Add(phoneLabelsGrid);
 

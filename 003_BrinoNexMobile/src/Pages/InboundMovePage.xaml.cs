@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using BrinoNex.ApiModels;
-using BrinoNex.Mobile.CustomEventArguments;
 using BrinoNex.Mobile.Helpers;
 using BrinoNex.Mobile.Repositories;
 using BrinoNex.Mobile.Services;
@@ -79,7 +78,7 @@ namespace BrinoNex.Mobile.Pages
                     });
                 }
                 // The scan label row (160 high) is shown only for SSCC tickets.
-                if (selectedTicket.TicketProcessingType == TicketProcessingType.SSCC)
+                if (selectedTicket.TicketProcessingType == TicketProcessingType.LabelScan)
                 {
                     ScanRowHeight = 160;
                     OnPropertyChanged(nameof(ScanLabels));
@@ -195,7 +194,7 @@ namespace BrinoNex.Mobile.Pages
                 {
                     // Labels are built only for SSCC tickets, or for one move after the server
                     // asked for extra labels. In any other case the list stays empty.
-                    if (SelectedTicket.TicketProcessingType == TicketProcessingType.SSCC || labelScanOneTime)
+                    if (SelectedTicket.TicketProcessingType == TicketProcessingType.LabelScan || labelScanOneTime)
                     {
                         if (!string.IsNullOrWhiteSpace(selectedTicketStockLine.TicketStockLine.ArticleLabelStartCode))
                         {
@@ -260,7 +259,7 @@ namespace BrinoNex.Mobile.Pages
         {
             if (ssccEntry.Text.Length > 0)
             {
-                if (SelectedTicket.TicketProcessingType == TicketProcessingType.STOCKLINE && !labelScanOneTime)
+                if (SelectedTicket.TicketProcessingType == TicketProcessingType.Move && !labelScanOneTime)
                 {
                     ssccEntry.Text = InputHelper.CheckPalletInput(ssccEntry.Text);
                     // After InputHelper.CheckPalletInput, a pallet code shorter than 18 characters
@@ -460,7 +459,7 @@ namespace BrinoNex.Mobile.Pages
                         LocationName = locationEntry.Text
                     };
                     
-                    if (selectedTicket.TicketProcessingType == TicketProcessingType.SSCC)
+                    if (selectedTicket.TicketProcessingType == TicketProcessingType.LabelScan)
                     {
                         // In SSCC mode the move's barcode is the label whose start code is "00",
                         // or else the "2d" label. All label barcodes also travel in
@@ -485,7 +484,7 @@ namespace BrinoNex.Mobile.Pages
                             // The labels are rebuilt after every answer, so the barcodes from this
                             // move are not reused for the next one.
                             createScanLabels();
-                            if (selectedTicket.TicketProcessingType == TicketProcessingType.STOCKLINE)
+                            if (selectedTicket.TicketProcessingType == TicketProcessingType.Move)
                             {
                                 Device.BeginInvokeOnMainThread(delegate
                                 {

@@ -8,12 +8,11 @@ using Xamarin.Forms.Xaml;
 
 namespace BrinoNex.Mobile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InboundOrdersPage : ContentPage, ISvContentPage
     {
         private const string ListValueStyleKey = "listValue";
 
-        private ViewCell CreateInboundOrderCell()
+        private ViewCell LoadTicketTemplate()
         {
             var grid = new Grid
             {

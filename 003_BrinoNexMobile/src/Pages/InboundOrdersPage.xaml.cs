@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
-using BrinoNex.Mobile.Extensions;
+using System.Threading.Tasks;
+using BrinoNex.ApiModels;
+using BrinoNex.Mobile.Services;
+using BrinoNex.Mobile.ViewModels;
 
 using BrinoNex.Mobile.Controls;
 using Xamarin.Forms;
-using BrinoNex.Mobile.Configuration;
 using Xamarin.Forms.Xaml;
 namespace BrinoNex.Mobile.Pages
 {
@@ -14,9 +17,111 @@ namespace BrinoNex.Mobile.Pages
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class InboundOrdersPage : ContentPage, ISvContentPage
 	{
+		private List<ApiTicketViewModel> tickets = new List<ApiTicketViewModel>();
+		private ApiTicketViewModel selectedTicket;
+		private ApiTicketType ticketType;
+
 		public InboundOrdersPage()
 		{
+			BindingContext = this;
 			InitializeComponent();
+		}
+
+		/// <summary>
+		/// The type of the listed tickets: Inslag lists Inwards, Uitslag Outbound.
+		/// </summary>
+		public ApiTicketType TicketType
+		{
+			get { return ticketType; }
+			set
+			{
+				ticketType = value;
+				OnPropertyChanged(nameof(Origin));
+			}
+		}
+
+		public new string Title
+		{
+			get { return (string)GetValue(TitleProperty); }
+			set { SetValue(TitleProperty, value); }
+		}
+
+		/// <summary>
+		/// The title over the OriginName column.
+		/// </summary>
+		public string Origin => TicketType == ApiTicketType.Outbound ? "Bestemming:" : "Herkomst:";
+
+		public List<ApiTicketViewModel> Tickets
+		{
+			get { return tickets; }
+			set
+			{
+				tickets = value;
+				OnPropertyChanged();
+			}
+		}
+
+		public ApiTicketViewModel SelectedTicket
+		{
+			get { return selectedTicket; }
+			set
+			{
+				selectedTicket = value;
+				OnPropertyChanged();
+			}
+		}
+
+		protected override void OnAppearing()
+		{
+			Task.Run(async () =>
+			{
+				var apiTickets = await TicketService.ForType(TicketType);
+				if (apiTickets != null)
+				{
+					// A ticket in processing stands out in the list.
+					apiTickets.ForEach(x => x.BackgroundColor = x.ProcessingState == ProcessingState.Processing ? "#FFE8A3" : "White");
+					Device.BeginInvokeOnMainThread(() =>
+					{
+						Tickets = apiTickets;
+						SelectedTicket = apiTickets.FirstOrDefault();
+					});
+				}
+			});
+		}
+
+		void up_Pressed(object sender, EventArgs e)
+		{
+			var index = Tickets.IndexOf(SelectedTicket);
+			if (index > 0)
+			{
+				SelectedTicket = Tickets[index - 1];
+			}
+		}
+
+		void down_Pressed(object sender, EventArgs e)
+		{
+			var index = Tickets.IndexOf(SelectedTicket);
+			if (index > -1 && index < Tickets.Count - 1)
+			{
+				SelectedTicket = Tickets[index + 1];
+			}
+		}
+
+		void openTicketButton_Pressed(object sender, EventArgs e)
+		{
+			if (SelectedTicket == null)
+			{
+				return;
+			}
+			((App)Application.Current).History.LastOrder = SelectedTicket.Number;
+			if (TicketType == ApiTicketType.Outbound)
+			{
+				Navigation.PushAsync(new OutboundPage { SelectedTicket = SelectedTicket });
+			}
+			else
+			{
+				Navigation.PushAsync(new InboundMovePage { SelectedTicket = SelectedTicket });
+			}
 		}
 
 		public string ScanResult { get; set; }

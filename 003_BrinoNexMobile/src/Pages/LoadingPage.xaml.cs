@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Newtonsoft.Json;
 using BrinoNex.ApiModels;
 using BrinoNex.Mobile.Helpers;

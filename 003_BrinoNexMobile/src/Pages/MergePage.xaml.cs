@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using BrinoNex.ApiModels;
 using BrinoNex.Mobile.Helpers;
 using BrinoNex.Mobile.Services;

@@ -3,54 +3,17 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BrinoNex.ApiModels;
 using BrinoNex.Mobile.Controls;
-using BrinoNex.Mobile.Pages.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BrinoNex.Mobile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OutboundPage : ContentPage
     {
-        public Inbound Inbound { get; set; }
-        private List<Inbound> _inboundList;
-
         private RowDefinition instructionRow;
         private Label instructionsText;
         private Frame ssccFrame;
         private SVEntry ssccEntry;
-
-        public OutboundPage() : this(null) { }
-        public OutboundPage(List<Inbound> inboundList)
-        {
-            InitializeComponent();
-
-            ssccEntry.IsEnabled = false;
-            ssccEntry.Focus();
-            moveButton.IsVisible = false;
-
-            // Assigns the field and tests it in one step; with no lines the page keeps only the
-            // message and no binding context.
-            if ((_inboundList = inboundList) == null || _inboundList.Count <= 0)
-            {
-                instructionsText.Text = "Geen artikelen";
-
-                return;
-            }
-
-            // Reads the Inbound property, which this constructor never sets.
-            Title = Inbound.GetArticleCode() + " " + Inbound.Description;
-
-            // The binding context becomes the stock line of the first inbound, not an
-            // OutboundViewModel, so the ViewModel property casts to null until it is replaced.
-            BindingContext = _inboundList[0].TicketStockLine;
-        }
-
-        public OutboundViewModel ViewModel
-        {
-            get { return BindingContext as OutboundViewModel; }
-            set { BindingContext = value; }
-        }
 
         void InitializeComponent()
         {
@@ -88,7 +51,7 @@ namespace BrinoNex.Mobile.Pages
                 SeparatorVisibility = SeparatorVisibility.Default,
                 BackgroundColor = Color.White,
                 Margin = new Thickness(5, 10, 5, 10),
-                ItemTemplate = new DataTemplate(new TicketStockLineTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateTicketLineTemplate()
             };
             ticketStockLinesList.SetBinding(ListView.ItemsSourceProperty, "TicketStockLineViewModels");
             ticketStockLinesList.SetBinding(ListView.SelectedItemProperty, "TicketStockLineViewModel", BindingMode.TwoWay);
@@ -148,7 +111,7 @@ namespace BrinoNex.Mobile.Pages
                 BackgroundColor = Color.White,
                 Margin = new Thickness(5, 10, 5, 10),
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new ScannedUnitTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateLocationUnitTemplate()
             };
             Grid.SetRow(scannedUnitsList, 3);
             Grid.SetColumnSpan(scannedUnitsList, 5);
@@ -306,129 +269,5 @@ namespace BrinoNex.Mobile.Pages
             Grid.SetColumn(label, column);
             return label;
         }
-
-        async void moveButton_Pressed(object sender, EventArgs e)
-        {
-            await MoveFinishedAsync();
-        }
-
-        async Task<bool> MoveFinishedAsync()
-        {
-            // Both the manual "Gepakt" button and any other caller go through this check, so the
-            // server move is never requested while the selected stock line is incomplete.
-            if (!ViewModel.TicketStockLineViewModel.ScannedComplete)
-            {
-                await DisplayAlert("Error", $"Het aantal ingescanned is niet gelijk aan het aantal gevraagd aantal bijbehorend bij artikel        \nArtikelcode:{ViewModel.TicketStockLineViewModel.ArticleCode}  Beschrijving: {ViewModel.TicketStockLineViewModel.ArticleDescription} Batch: {ViewModel.TicketStockLineViewModel.Batch}", "ok");
-                return false;
-            }
-
-
-            var parameters = new Dictionary<String, String>() {
-                                                      {"ticketCode", ViewModel.TicketCode },
-                                                      {"ssccNumber", ViewModel.SSCC }
-                                                };
-
-            // The move is keyed on the ticket and the SSCC stored by the last successful scan, not
-            // on the stock line currently selected.
-            var result = await App.ApiClient.PostRequest<Dictionary<String, String>, OutboundMoveCompleted>("mobile/outbound/move", parameters);
-
-            if (result.Success)
-            {
-                SvAlert.ShowTempAlert("Verplaatsing is voltooid");
-            }
-            else
-            {
-                await DisplayAlert("Fout", result.Error, "Ok");
-            }
-            return result.Success;
-        }
-
-        void RetrievePickedOrder()
-        {
-            // Decrements before comparing, so a quantity of 1 reports complete on the first call
-            // and the stored quantity can go below zero on later calls.
-            if (--Inbound.Quantity <= 0)
-            {
-                DisplayAlert("Compleet", "Artikel is compleet", "Ok");
-            }
-        }
-
-        async void ssccEntry_Completed(object sender, EventArgs e)
-        {
-
-
-            var parameters = new Dictionary<String, String>() {
-                                                      {"barcodeString", ssccEntry.Text},
-                                                      {"ticketCode", ViewModel.TicketCode },
-                                                      {"currentLocationCode", ViewModel.CurrentLocationCode }
-                                                };
-
-            var result = await App.ApiClient.PostRequest<Dictionary<String, String>, OutboundVerifySSCCResult>("mobile/outbound/verifysscc", parameters);
-            // The entry is cleared after the server answers but before the result is checked, so a
-            // rejected barcode must be scanned again.
-            ssccEntry.Text = "";
-            if (result.Success)
-            {
-                SvAlert.ShowTempAlert("SSCC code succesvol gescanned");
-                ViewModel.SSCC = result.SSCC;
-                // The selection follows the stock line the server matched to the barcode, which
-                // may differ from the line the user had selected. Find returns null if no view
-                // model has that id, and the next line then throws.
-                ViewModel.TicketStockLineViewModel = ViewModel.TicketStockLineViewModels.Find(tsl => tsl.TicketStockLine.TicketStockLineId == result.TicketStockLine.TicketStockLineId);
-                ViewModel.TicketStockLineViewModel.ScannedUnits.BindTicketstockLine(result.TicketStockLine, result.ScannedUnits);
-            }
-            else
-            {
-                await DisplayAlert("error", result.Error, "ok");
-            }
-
-
-        }
-
-        void RefreshUi()
-        {
-            Title = Inbound.GetArticleCode() + " " + Inbound.Description;
-
-            // Raises a change for the name of the page type, which no binding shown here listens
-            // to.
-            OnPropertyChanged(nameof(OutboundPage));
-        }
-
-        async void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            // Casting with as yields null for a deselection or for an item of another type, and
-            // reading Number then throws.
-            UnitInspection unitInspection = e.SelectedItem as UnitInspection;
-
-            // A failed removal only shows a short alert; the scanned-state check below still runs.
-            var success = await App.ApiClient.GetRequest<Result>($"mobile/outbound/removescan?ticketcode={ViewModel.TicketCode}&unitNumber={unitInspection.Number}");
-            if (!success.Success) { SvAlert.ShowTempAlert(success.Error); }
-
-            var ssccAreScanned = await App.ApiClient.GetRequest<Result>("mobile/outbound/verifysccsscanned?ticketcode=" + ViewModel.TicketCode + "&ssccNumber=" + ViewModel.SSCC);
-            // The button is shown on success and hidden only on that exact error text; any other
-            // error leaves its visibility unchanged.
-            if (ssccAreScanned.Success && moveButton.IsVisible == false)
-            {
-                moveButton.IsVisible = true;
-            }
-            else if(ssccAreScanned.Error == "Unverzonde ssccs aanwezig" && moveButton.IsVisible == true)
-            {
-                moveButton.IsVisible = false;
-            }
-
-        }
-
-        void up_Pressed(object sender, EventArgs e)
-        {
-            // Steps the selection one line back; up and down differ only in the sign of the
-            // offset.
-            ViewModel.TicketStockLineViewModel = ViewModel.TicketStockLineViewModels.MoveToCurrent(ViewModel.TicketStockLineViewModel, -1);
-        }
-
-        void down_Pressed(object sender, EventArgs e)
-        {
-            ViewModel.TicketStockLineViewModel = ViewModel.TicketStockLineViewModels.MoveToCurrent(ViewModel.TicketStockLineViewModel, +1);
-        }
-
     }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrinoNex.Mobile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OutboundPage : ContentPage
     {
         private DataTemplate CreateLocationUnitTemplate()
@@ -53,20 +52,6 @@ namespace BrinoNex.Mobile.Pages
             label.SetBinding(Label.TextProperty, path);
             label.VerticalTextAlignment = TextAlignment.Center;
             return label;
-        }
-
-        /// <summary>
-        /// Page resources win over application resources; a missing key or non-Style value yields
-        /// null, leaving the label unstyled.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-                return value as Style;
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value as Style;
-            return null;
         }
     }
 }

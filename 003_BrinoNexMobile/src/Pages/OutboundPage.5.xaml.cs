@@ -9,7 +9,7 @@ namespace BrinoNex.Mobile.Pages
 		/// 87-unit column, the SSCC filling the remaining width and the amount in a fixed 87-unit
 		/// column.
 		/// </summary>
-		private sealed class db
+		private sealed class PhoneScannedUnitTemplate
 		{
 			internal object[] parentValues;
 			internal OutboundPage root;

@@ -40,9 +40,6 @@ namespace BrinoNex.Mobile.Pages
 
         public ObservableCollection<TicketStockLineViewModel> StockLineViewModels => TicketStockLineViewModels;
 
-        public static readonly BindableProperty TitleProperty =
-                BindableProperty.Create(nameof(TitleProperty), typeof(string), typeof(OutboundPage));
-
         public string Title
         {
             get { return (string)GetValue(TitleProperty); }
@@ -334,10 +331,10 @@ namespace BrinoNex.Mobile.Pages
                     if ((sumColli % 6 == 0) || (sumColli == 0))
                         await TemperaturePage.Ask((temp) => lastTemp = temp);
 
-                    // A pending Flip action takes priority over the transfer and repack handling.
+                    // A pending PrepareForTransfer action takes priority over the transfer and repack handling.
                     // It sends the planned colli, bruto and netto through Prepare instead of
                     // PostUnitOubound.
-                    if (selectedTicketStockLine.TicketLineStatus.NextAction != null && selectedTicketStockLine.TicketLineStatus.NextAction.Action == ApiActionType.Flip)
+                    if (selectedTicketStockLine.TicketLineStatus.NextAction != null && selectedTicketStockLine.TicketLineStatus.NextAction.Action == ApiActionType.PrepareForTransfer)
                     {
                         makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli, 
                                          selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Bruto, 
@@ -354,7 +351,7 @@ namespace BrinoNex.Mobile.Pages
                             ApiRepackType repackType = (TicketStockLineViewModel.TicketStockLine.FreeChoice ? TicketStockLineViewModel.TicketStockLine.RepackType : selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.RepackType);
                             switch (repackType)
                             {
-                                case ApiRepackType.PaletFromPalet:
+                                case ApiRepackType.Netto:
                                     {
                                         if (TicketStockLineViewModel.TicketStockLine.FreeChoice)
                                         {
@@ -389,12 +386,12 @@ namespace BrinoNex.Mobile.Pages
 
                                         makeMovement(true, printer.Id, 0,
                                                                0,
-                                                               netto, ApiRepackType.PaletFromPalet,
+                                                               netto, ApiRepackType.Netto,
                                                                (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
                                         
                                         break;
                                     }
-                                case ApiRepackType.ColliFromPallet:
+                                case ApiRepackType.Colli:
                                     {
                                         if (TicketStockLineViewModel.TicketStockLine.FreeChoice)
                                         {
@@ -409,7 +406,7 @@ namespace BrinoNex.Mobile.Pages
 
                                                 makeMovement(true, printer.Id, col,
                                                                        0,
-                                                                       0, ApiRepackType.ColliFromPallet,
+                                                                       0, ApiRepackType.Colli,
                                                                        (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
                                                 break;
                                             }
@@ -431,7 +428,7 @@ namespace BrinoNex.Mobile.Pages
 
                                         makeMovement(true, printerModel.Id, (int)colli,
                                                                0,
-                                                               0, ApiRepackType.ColliFromPallet,
+                                                               0, ApiRepackType.Colli,
                                                                (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
 
                                         break;

@@ -1,0 +1,9 @@
+using System;
+
+namespace BrinoNex.Mobile.Controls
+{
+    public interface ISvContentPage
+    {
+        event Action MarkAsDirty;
+    }
+}
