@@ -1,0 +1,31 @@
+// Stand-in for the app's REST server: one route for each service method the app calls.
+// Start: dotnet run -- --urls http://127.0.0.1:PORT
+using BrinoNex.Api;
+
+var app = Server.Build(args, Store.Load());
+app.Run();
+
+namespace BrinoNex.Api
+{
+    public static class Server
+    {
+        public static WebApplication Build(string[] args, Store store)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            builder.Logging.ClearProviders();
+            var app = builder.Build();
+            var api = app.MapGroup("/api").AddEndpointFilter(async (context, next) =>
+            {
+                lock (store)
+                {
+                    return next(context).AsTask().GetAwaiter().GetResult();
+                }
+            });
+
+            api.MapGet("/available", () => "yes");
+            api.MapGet("/locations", (int branchId) => store.Locations(branchId));
+            api.MapGet("/printers", () => store.Printers);
+            return app;
+        }
+    }
+}
