@@ -1,6 +1,7 @@
 // Stand-in for the app's REST server: one route for each service method the app calls.
 // Start: dotnet run -- --urls http://127.0.0.1:PORT
 using BrinoNex.Api;
+using BrinoNex.ApiModels;
 
 var app = Server.Build(args, Store.Load());
 app.Run();
@@ -25,6 +26,11 @@ namespace BrinoNex.Api
             api.MapGet("/available", () => "yes");
             api.MapGet("/locations", (int branchId) => store.Locations(branchId));
             api.MapGet("/printers", () => store.Printers);
+            api.MapPost("/printers/{id}/labels", (int id, string sscc = "") => store.PrintLabel(id, sscc) ? Results.Ok(true) : Results.BadRequest(false));
+            api.MapGet("/locations/last", (string sscc = "") => Results.Json(store.Location(store.Pallet(sscc)?.Location_Id ?? 0)));
+            api.MapPost("/unitmovements", (ApiUnitMovement movement) => store.Move(movement) ? "true" : "false");
+            api.MapGet("/sscc", (string sscc = "") => store.Info(sscc));
+            api.MapPost("/sscc/waitlist", (string sscc = "") => store.SetOnList(sscc));
             return app;
         }
     }

@@ -43,6 +43,7 @@ namespace BrinoNex.Api
         public List<ApiPrinter> Printers { get; set; }
         public List<Pallet> Pallets { get; set; }
         public List<Print> Prints { get; set; } = new List<Print>();
+        public List<string> WaitList { get; set; } = new List<string>();
 
         public static Store Load()
         {
@@ -71,6 +72,72 @@ namespace BrinoNex.Api
                 sscc = sscc.Substring(2);
             }
             return Pallets.FirstOrDefault(x => x.InStock && x.SSCC == sscc);
+        }
+
+        /// <summary>
+        /// A plain move: a known pallet to a known location.
+        /// </summary>
+        public bool Move(ApiUnitMovement movement)
+        {
+            var pallet = Pallet(movement.Barcode);
+            if (pallet == null || Location(movement.Location_Id) == null)
+            {
+                return false;
+            }
+            pallet.Location_Id = movement.Location_Id;
+            return true;
+        }
+
+        public ApiLocationUnitInfo Info(string sscc)
+        {
+            var pallet = Pallet(sscc);
+            if (pallet == null)
+            {
+                return new ApiLocationUnitInfo { Found = false, SSCC = sscc };
+            }
+            return new ApiLocationUnitInfo
+            {
+                Found = true,
+                SSCC = pallet.SSCC,
+                Customer = pallet.Customer,
+                Article = pallet.Article,
+                Batch = pallet.Batch,
+                DateIn = pallet.DateIn,
+                ColliAmount = pallet.Colli,
+                Netto = pallet.Netto,
+                Bruto = pallet.Bruto,
+                Location = Location(pallet.Location_Id)?.Number,
+                Blocked = pallet.Blocked
+            };
+        }
+
+        /// <summary>
+        /// Puts a found pallet on the wait list.
+        /// </summary>
+        public ApiLocationUnitInfo SetOnList(string sscc)
+        {
+            var info = Info(sscc);
+            if (info.Found && !WaitList.Contains(info.SSCC))
+            {
+                WaitList.Add(info.SSCC);
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// Prints the pallet's label on the printer; an unknown printer or pallet is refused.
+        /// </summary>
+        public bool PrintLabel(int printerId, string sscc)
+        {
+            var printer = Printers.FirstOrDefault(x => x.Id == printerId);
+            var pallet = Pallet(sscc);
+            if (printer == null || pallet == null)
+            {
+                return false;
+            }
+            Prints.Add(new Print { Printer_Id = printer.Id, SSCC = pallet.SSCC });
+            Console.WriteLine($"printer {printer.Name}: label {pallet.SSCC} {pallet.Article} {pallet.Batch} {pallet.Colli} colli {pallet.Netto} kg");
+            return true;
         }
     }
 }

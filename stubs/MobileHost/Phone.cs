@@ -20,7 +20,7 @@ namespace BrinoNex.MobileHost
         public string Accept => Arguments.Accept;
         public string Cancel => Arguments.Cancel;
 
-        public override string ToString() => $"!! {Title}: {Message} [{Accept}]" + (Cancel != null ? $" [{Cancel}]" : "");
+        public override string ToString() => $"!! {Title}: {Message}" + (Accept != null ? $" [{Accept}]" : "") + (Cancel != null ? $" [{Cancel}]" : "");
     }
 
     public sealed class Phone : IDisposable
@@ -250,6 +250,23 @@ namespace BrinoNex.MobileHost
                 }
                 entry.Text = code;
                 entry.SendCompleted();
+                return true;
+            });
+        }
+
+        /// <summary>
+        /// Types text into the focused entry with the soft keyboard, without Enter.
+        /// </summary>
+        public bool Type(string text)
+        {
+            return main.Invoke(() =>
+            {
+                var entry = FocusedEntry;
+                if (entry == null || !entry.IsEnabled)
+                {
+                    return false;
+                }
+                entry.Text = text;
                 return true;
             });
         }

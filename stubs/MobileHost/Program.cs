@@ -16,7 +16,7 @@ for (int i = 0; i < args.Length; i++)
 }
 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(settings)));
 
-const string help = "scan: type the code and Enter | /tap TEXT | /pick N (or /pick LIST.N) | /focus PLACEHOLDER | /ok | /cancel | /screen | /quit";
+const string help = "scan: type the code and Enter | /type TEXT (no Enter) | /tap TEXT | /pick N (or /pick LIST.N) | /focus PLACEHOLDER | /ok | /cancel | /screen | /quit";
 var phone = Phone.Start(api, phoneIdiom, settings);
 phone.Output += Console.WriteLine;
 Console.WriteLine(help);
@@ -40,6 +40,7 @@ while (true)
     var done = command[0] switch
     {
         "/tap" => phone.Tap(argument),
+        "/type" => phone.Type(argument),
         "/pick" => Pick(argument),
         "/focus" => phone.Focus(argument),
         "/ok" => phone.Answer(true),

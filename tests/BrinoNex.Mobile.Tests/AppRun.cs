@@ -63,7 +63,10 @@ namespace BrinoNex.Mobile.Tests
 
         public void Tap(string button) => Assert.True(Phone.Tap(button), $"no button \"{button}\" on:\n{Screen}");
 
-        public void Scan(string code) => Assert.True(Phone.Scan(code), $"no entry has focus for \"{code}\" on:\n{Screen}");
+        /// <summary>
+        /// Scans once an entry has focus, as a user waits for the cursor.
+        /// </summary>
+        public void Scan(string code) => Assert.True(Phone.WaitUntil(() => Phone.FocusedEntry != null, 5000) && Phone.Scan(code), $"no entry has focus for \"{code}\" on:\n{Screen}");
 
         public void Focus(string placeholder) => Assert.True(Phone.Focus(placeholder), $"no entry \"{placeholder}\" on:\n{Screen}");
 
@@ -83,10 +86,10 @@ namespace BrinoNex.Mobile.Tests
 
         public void Dispose()
         {
-            Assert.Empty(Phone.Errors);
             Phone.Dispose();
             server?.StopAsync().GetAwaiter().GetResult();
             File.Delete(settings);
+            Assert.Empty(Phone.Errors);
         }
     }
 }

@@ -97,7 +97,7 @@ namespace BrinoNex.Mobile.Pages
                             var location = i;
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                lastLocationLabel.Text = "Laatste locatie: " + location.Number;
+                                lastLocationLabel.Text = "Laatste locatie: " + location?.Number;
                             });
                         });
                         this.locationEntry.Focus();

@@ -35,7 +35,7 @@ namespace BrinoNex.Mobile.Pages
                 if (printersListView.SelectedItem != null)
                 {
                     App.SelectedPrinter = (ApiPrinter)printersListView.SelectedItem;
-                    ((App)Application.Current).History.LastSSCC = App.SelectedPrinter.Name;
+                    ((App)Application.Current).History.LastPrinter = App.SelectedPrinter.Name;
                 }
                 return (ApiPrinter)printersListView.SelectedItem;
             }

@@ -125,7 +125,9 @@ namespace BrinoNex.Mobile.Pages
 
         private void cancelButton_Pressed(object sender, EventArgs e)
         {
-
+            ScannedLines = new System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo>();
+            ssccEntry.Text = "";
+            ssccEntry.Focus();
         }
     }
 }
