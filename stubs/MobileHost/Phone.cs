@@ -243,13 +243,11 @@ namespace BrinoNex.MobileHost
         {
             return main.Invoke(() =>
             {
-                var entry = FocusedEntry;
-                if (entry == null || !entry.IsEnabled)
+                if (!Type(code))
                 {
                     return false;
                 }
-                entry.Text = code;
-                entry.SendCompleted();
+                FocusedEntry.SendCompleted();
                 return true;
             });
         }
