@@ -31,6 +31,12 @@ namespace BrinoNex.Api
             api.MapPost("/unitmovements", (ApiUnitMovement movement) => store.Move(movement) ? "true" : "false");
             api.MapGet("/sscc", (string sscc = "") => store.Info(sscc));
             api.MapPost("/sscc/waitlist", (string sscc = "") => store.SetOnList(sscc));
+            api.MapPost("/combine", (ApiCombineUnits combine) => store.Combine(combine));
+            api.MapGet("/collis", (string sscc = "") => store.Status(sscc) is ApiPalletStatus status ? Results.Ok(status) : Results.NotFound());
+            api.MapPost("/collis", (ApiUnitColli unitColli) => store.AddBox(unitColli));
+            api.MapPost("/collis/transfer", (ApiTransferSingleColli transfer) => store.Transfer(transfer.FromSSCC, transfer.ToSSCC, new List<string> { transfer.Barcode }));
+            api.MapPost("/collis/transfer/all", (ApiTransferCollis transfer) => store.TransferAll(transfer));
+            api.MapPost("/collis/transfer/new", (ApiTransferColliToNewPallet transfer) => store.TransferToNewPallet(transfer));
             return app;
         }
     }

@@ -125,6 +125,167 @@ namespace BrinoNex.Api
         }
 
         /// <summary>
+        /// The stacked pallets' boxes, colli and weights join the lead pallet, which gets a new
+        /// label; the others leave stock.
+        /// </summary>
+        public ApiResponse Combine(ApiCombineUnits combine)
+        {
+            var lead = Pallet(combine.LeadSSCC);
+            var codes = (combine.SSCCNumbers ?? new List<string>()).Prepend(combine.LeadSSCC).Distinct().ToList();
+            foreach (var code in codes)
+            {
+                var pallet = Pallet(code);
+                if (pallet == null || pallet.Blocked)
+                {
+                    return new ApiResponse { Valid = false, Message = $"Pallet {code} is {(pallet == null ? "niet gevonden" : "geblokkeerd")}." };
+                }
+            }
+            if (Printers.All(x => x.Id != combine.Printer_Id))
+            {
+                return new ApiResponse { Valid = false, Message = $"Printer {combine.Printer_Id} niet gevonden." };
+            }
+            foreach (var pallet in codes.Skip(1).Select(Pallet).Where(x => x != lead))
+            {
+                lead.Boxes.AddRange(pallet.Boxes);
+                lead.Colli += pallet.Colli;
+                lead.Netto += pallet.Netto;
+                lead.Bruto += pallet.Bruto;
+                pallet.Boxes.Clear();
+                pallet.InStock = false;
+            }
+            PrintLabel(combine.Printer_Id, lead.SSCC);
+            return new ApiResponse { Valid = true, Data = lead.SSCC };
+        }
+
+        public ApiPalletStatus Status(string sscc)
+        {
+            var pallet = Pallet(sscc);
+            if (pallet == null)
+            {
+                return null;
+            }
+            return new ApiPalletStatus
+            {
+                NettoWeight = pallet.Netto,
+                ColliAmount = pallet.Colli,
+                ColliScanned = pallet.Boxes.Count,
+                NettoWeightScanned = pallet.Colli == 0 ? 0 : pallet.Netto / pallet.Colli * pallet.Boxes.Count
+            };
+        }
+
+        /// <summary>
+        /// Registers a box label on the pallet; a box already on a pallet is refused.
+        /// </summary>
+        public bool AddBox(ApiUnitColli unitColli)
+        {
+            var pallet = Pallet(unitColli.Barcode);
+            if (pallet == null || string.IsNullOrWhiteSpace(unitColli.ScanLabelBarcodes) || BoxPallet(unitColli.ScanLabelBarcodes) != null)
+            {
+                return false;
+            }
+            pallet.Boxes.Add(unitColli.ScanLabelBarcodes);
+            return true;
+        }
+
+        Pallet BoxPallet(string box) => Pallets.FirstOrDefault(x => x.InStock && x.Boxes.Contains(box));
+
+        /// <summary>
+        /// Moves boxes from one pallet to another with their share of the colli and weights:
+        /// "true", or why not.
+        /// </summary>
+        public string Transfer(string fromSSCC, string toSSCC, List<string> boxes)
+        {
+            var from = Pallet(fromSSCC);
+            var to = Pallet(toSSCC);
+            if (from == null || to == null)
+            {
+                return $"Pallet {(from == null ? fromSSCC : toSSCC)} niet gevonden.";
+            }
+            if (from == to)
+            {
+                return "Van- en naar-pallet zijn dezelfde pallet.";
+            }
+            var missing = boxes.FirstOrDefault(x => !from.Boxes.Contains(x));
+            if (missing != null)
+            {
+                return $"Doos {missing} staat niet op pallet {from.SSCC}.";
+            }
+            MoveBoxes(from, to, boxes);
+            return "true";
+        }
+
+        /// <summary>
+        /// The listed boxes, or when none are listed every box and all colli and weights, of the
+        /// from-pallet onto the to-pallet.
+        /// </summary>
+        public string TransferAll(ApiTransferCollis transfer)
+        {
+            var from = Pallet(transfer.FromSSCC);
+            if (from != null && from.Colli == 0)
+            {
+                return $"Pallet {from.SSCC} is leeg.";
+            }
+            return Transfer(transfer.FromSSCC, transfer.ToSSCC, transfer.Barcodes?.Count > 0 ? transfer.Barcodes : from?.Boxes.ToList() ?? new List<string>());
+        }
+
+        void MoveBoxes(Pallet from, Pallet to, List<string> boxes)
+        {
+            var all = boxes.Count == from.Boxes.Count;
+            var colli = all ? from.Colli : Math.Min(boxes.Count, from.Colli);
+            var netto = all ? from.Netto : from.Colli == 0 ? 0 : from.Netto / from.Colli * colli;
+            var bruto = all ? from.Bruto : from.Colli == 0 ? 0 : from.Bruto / from.Colli * colli;
+            from.Boxes.RemoveAll(boxes.Contains);
+            to.Boxes.AddRange(boxes);
+            from.Colli -= colli;
+            from.Netto -= netto;
+            from.Bruto -= bruto;
+            to.Colli += colli;
+            to.Netto += netto;
+            to.Bruto += bruto;
+        }
+
+        /// <summary>
+        /// A new pallet, where the from-pallet stands, gets the box; its label is printed.
+        /// </summary>
+        public ApiResponse TransferToNewPallet(ApiTransferColliToNewPallet transfer)
+        {
+            var from = Pallet(transfer.FromSSCC);
+            if (from == null || !from.Boxes.Contains(transfer.Barcode ?? ""))
+            {
+                return new ApiResponse { Valid = false, Message = from == null ? $"Pallet {transfer.FromSSCC} niet gevonden." : $"Doos {transfer.Barcode} staat niet op pallet {from.SSCC}." };
+            }
+            if (Printers.All(x => x.Id != transfer.Printer))
+            {
+                return new ApiResponse { Valid = false, Message = $"Printer {transfer.Printer} niet gevonden." };
+            }
+            var pallet = NewPallet(from);
+            MoveBoxes(from, pallet, new List<string> { transfer.Barcode });
+            PrintLabel(transfer.Printer, pallet.SSCC);
+            return new ApiResponse { Valid = true, Data = pallet.SSCC };
+        }
+
+        /// <summary>
+        /// An empty pallet of the same article where the other one stands, with a new SSCC.
+        /// </summary>
+        Pallet NewPallet(Pallet like)
+        {
+            var id = Pallets.Max(x => x.Id) + 1;
+            var pallet = new Pallet
+            {
+                Id = id,
+                SSCC = "38712345" + (900000000 + id).ToString("0000000000"),
+                Customer = like.Customer,
+                Article = like.Article,
+                ArticleNumber = like.ArticleNumber,
+                Batch = like.Batch,
+                DateIn = DateTime.Today.ToString("yyyy-MM-dd"),
+                Location_Id = like.Location_Id
+            };
+            Pallets.Add(pallet);
+            return pallet;
+        }
+
+        /// <summary>
         /// Prints the pallet's label on the printer; an unknown printer or pallet is refused.
         /// </summary>
         public bool PrintLabel(int printerId, string sscc)

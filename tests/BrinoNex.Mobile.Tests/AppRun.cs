@@ -66,11 +66,22 @@ namespace BrinoNex.Mobile.Tests
         /// <summary>
         /// Scans once an entry has focus, as a user waits for the cursor.
         /// </summary>
-        public void Scan(string code) => Assert.True(Phone.WaitUntil(() => Phone.FocusedEntry != null, 5000) && Phone.Scan(code), $"no entry has focus for \"{code}\" on:\n{Screen}");
+        public void Scan(string code) => Assert.True(Phone.WaitUntil(() => Phone.FocusedEntry?.IsEnabled == true, 5000) && Phone.Scan(code), $"no entry has focus for \"{code}\" on:\n{Screen}");
 
         public void Focus(string placeholder) => Assert.True(Phone.Focus(placeholder), $"no entry \"{placeholder}\" on:\n{Screen}");
 
         public void Pick(int row, int list = 1) => Assert.True(Phone.Pick(row, list), $"no row {row} in list {list} on:\n{Screen}");
+
+        /// <summary>
+        /// Chooses the row-th printer in the printer dialog once the server's printers show.
+        /// </summary>
+        public void ChoosePrinter(int row)
+        {
+            Shows("== Selecteer een printer ==");
+            Shows($"{row}. ");
+            Pick(row);
+            Tap("Printen");
+        }
 
         /// <summary>
         /// Waits for an alert, checks it and answers it.
@@ -89,7 +100,7 @@ namespace BrinoNex.Mobile.Tests
             Phone.Dispose();
             server?.StopAsync().GetAwaiter().GetResult();
             File.Delete(settings);
-            Assert.Empty(Phone.Errors);
+            Assert.True(Phone.Errors.Count == 0, string.Join("\n", Phone.Errors));
         }
     }
 }

@@ -18,10 +18,8 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("Geblokkeerd:  Ja");
             Assert.Contains(Blocked, run.Store.WaitList);
 
-            run.Open("Print", "Selecteer een printer");
-            run.Shows("2. Magazijn");
-            run.Pick(2);
-            run.Tap("Printen");
+            run.Tap("Print");
+            run.ChoosePrinter(2);
             run.Shows("== Info ==");
             Assert.True(run.Phone.WaitUntil(() => run.Store.Prints.Count == 1));
             Assert.Equal(2, run.Store.Prints[0].Printer_Id);
@@ -39,10 +37,8 @@ namespace BrinoNex.Mobile.Tests
             run.Open("Info", "Info");
 
             // No pallet shown yet: the server refuses the label.
-            run.Open("Print", "Selecteer een printer");
-            run.Shows("1. Expeditie");
-            run.Pick(1);
-            run.Tap("Printen");
+            run.Tap("Print");
+            run.ChoosePrinter(1);
             run.Shows("== Info ==");
             run.Phone.Settle();
             Assert.Empty(run.Store.Prints);

@@ -25,9 +25,7 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("2. 387123450000000002");
             run.Pick(2);
             run.Tap("Print");
-            run.Shows("1. Expeditie");
-            run.Pick(1);
-            run.Tap("Printen");
+            run.ChoosePrinter(1);
             Assert.True(run.Phone.WaitUntil(() => run.Store.Prints.Count == 1));
             Assert.Equal("387123450000000002", run.Store.Prints[0].SSCC);
             Assert.Equal(1, run.Store.Prints[0].Printer_Id);

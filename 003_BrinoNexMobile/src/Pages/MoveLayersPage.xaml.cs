@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -6,6 +7,7 @@ using Xamarin.Forms.Xaml;
 
 using BrinoNex.ApiModels;
 using BrinoNex.Mobile.Helpers;
+using BrinoNex.Mobile.Services;
 
 namespace BrinoNex.Mobile.Pages
 {
@@ -70,6 +72,33 @@ namespace BrinoNex.Mobile.Pages
 
         private async void move()
         {
+            if (!string.IsNullOrWhiteSpace(boxesFromScanEntry.Text) &&
+                !string.IsNullOrWhiteSpace(boxesToScanEntry.Text))
+            {
+                // No barcodes listed: every box of the from-pallet goes to the other pallet.
+                var result = await UnitColliService.TransferCollis(new ApiTransferCollis
+                {
+                    FromSSCC = boxesFromScanEntry.Text,
+                    ToSSCC = boxesToScanEntry.Text,
+                    Barcodes = new List<string>()
+                });
+
+                if (result == "true")
+                {
+                    var palletStatus = await UnitColliService.Get(boxesToScanEntry.Text);
+
+                    if (palletStatus != null)
+                    {
+                        statusAmountLabel.Text = "Aantal: " + palletStatus.ColliScanned.ToString();
+                        statusNettoLabel.Text = "Netto: " + palletStatus.NettoWeight.ToString("#0.00");
+                    }
+                }
+                else
+                {
+                    ((App)App.Current).Beep(1);
+                    await Application.Current.MainPage.DisplayAlert("Lagen mislukt", result, "Oke");
+                }
+            }
         }
     }
 }

@@ -29,6 +29,15 @@ namespace BrinoNex.Mobile.Services
         }
 
         /// <summary>
+        /// Moves the listed boxes, or with none listed every box of the from-pallet: "true", or
+        /// the server's message saying why not.
+        /// </summary>
+        public static Task<string> TransferCollis(ApiTransferCollis transfer)
+        {
+            return ApiClient.Post<string>("api/collis/transfer/all", transfer);
+        }
+
+        /// <summary>
         /// Data holds the new pallet's SSCC.
         /// </summary>
         public static Task<ApiResponse> TransferColliNew(ApiTransferColliToNewPallet transfer)
