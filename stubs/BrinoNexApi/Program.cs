@@ -31,6 +31,9 @@ namespace BrinoNex.Api
             api.MapPost("/unitmovements", (ApiUnitMovement movement) => store.Move(movement) ? "true" : "false");
             api.MapGet("/sscc", (string sscc = "") => store.Info(sscc));
             api.MapPost("/sscc/waitlist", (string sscc = "") => store.SetOnList(sscc));
+            api.MapGet("/tickets/check", () => store.TicketsToLoad());
+            api.MapPost("/tickets/check", (ApiLoadRequest request) => store.Check(request));
+            api.MapPost("/tickets/confirm", (ApiLoadConfirm confirm) => store.Confirm(confirm));
             api.MapPost("/combine", (ApiCombineUnits combine) => store.Combine(combine));
             api.MapGet("/collis", (string sscc = "") => store.Status(sscc) is ApiPalletStatus status ? Results.Ok(status) : Results.NotFound());
             api.MapPost("/collis", (ApiUnitColli unitColli) => store.AddBox(unitColli));

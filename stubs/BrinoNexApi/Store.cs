@@ -44,6 +44,7 @@ namespace BrinoNex.Api
         public List<Pallet> Pallets { get; set; }
         public List<Print> Prints { get; set; } = new List<Print>();
         public List<string> WaitList { get; set; } = new List<string>();
+        public List<ApiCheckTicket> LoadTickets { get; set; }
 
         public static Store Load()
         {
@@ -283,6 +284,60 @@ namespace BrinoNex.Api
             };
             Pallets.Add(pallet);
             return pallet;
+        }
+
+        /// <summary>
+        /// The tickets to load, with Loaded and Total counted from their pallets.
+        /// </summary>
+        public List<ApiCheckTicket> TicketsToLoad()
+        {
+            foreach (var ticket in LoadTickets)
+            {
+                ticket.Total = ticket.Pallets.Count;
+                ticket.Loaded = ticket.Pallets.Count(x => x.Scanned);
+            }
+            return LoadTickets;
+        }
+
+        /// <summary>
+        /// The ticket's pallet for a scanned code: 18 digits, or 20 with a two-character prefix.
+        /// </summary>
+        ApiCheckPallet LoadPallet(ApiCheckTicket ticket, string code)
+        {
+            code = code ?? "";
+            if (code.Length == 20)
+            {
+                code = code.Substring(2);
+            }
+            return ticket?.Pallets.FirstOrDefault(x => x.SSCC == code);
+        }
+
+        public ApiLoadResponse Check(ApiLoadRequest request)
+        {
+            var ticket = LoadTickets.FirstOrDefault(x => x.Id == request.Ticket_Id);
+            var pallet = LoadPallet(ticket, request.SSCC);
+            if (pallet == null)
+            {
+                return new ApiLoadResponse { Valid = false, Message = $"Pallet {request.SSCC} hoort niet bij bon {ticket?.Number}." };
+            }
+            if (pallet.Scanned)
+            {
+                return new ApiLoadResponse { Valid = false, Message = $"Pallet {pallet.SSCC} is al geladen." };
+            }
+            return new ApiLoadResponse { Valid = true, Colli = pallet.Colli };
+        }
+
+        public ApiLoadConfirmResponse Confirm(ApiLoadConfirm confirm)
+        {
+            var ticket = LoadTickets.FirstOrDefault(x => x.Id == confirm.Ticket_Id);
+            var pallet = LoadPallet(ticket, confirm.SSCC);
+            if (pallet == null)
+            {
+                return new ApiLoadConfirmResponse { Valid = false, Message = $"Pallet {confirm.SSCC} hoort niet bij bon {ticket?.Number}." };
+            }
+            pallet.Scanned = true;
+            ticket.Loaded = ticket.Pallets.Count(x => x.Scanned);
+            return new ApiLoadConfirmResponse { Valid = true, TotalUnits = ticket.Pallets.Count, ScannedUnits = ticket.Loaded };
         }
 
         /// <summary>

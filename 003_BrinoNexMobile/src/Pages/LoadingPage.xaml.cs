@@ -64,7 +64,7 @@ namespace BrinoNex.Mobile.Pages
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         // A fresh list drops pallets from an earlier ticket. The units list view
-                        // is rebound to it only after a later confirm.
+                        // is rebound to it when Laden is pressed and after a confirm.
                         loadedSSCCs = new List<LoadedSSCCViewModel>();
                         ticketsListView.ItemsSource = apiTickets;
                         if (apiTickets.Count > 0)
@@ -92,6 +92,8 @@ namespace BrinoNex.Mobile.Pages
                     loadedSSCCs.Insert(0, new LoadedSSCCViewModel { SSCC = Pallet.SSCC, Colli = Pallet.Colli });
                 }
                 CurrentState.Text = $"{selectedTicket.Loaded}/{selectedTicket.Total}";
+                unitsListView.ItemsSource = null;
+                unitsListView.ItemsSource = loadedSSCCs;
                 ssccEntry.Focus();
             }
         }

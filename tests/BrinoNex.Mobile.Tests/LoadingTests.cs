@@ -1,0 +1,67 @@
+using Xunit;
+
+namespace BrinoNex.Mobile.Tests
+{
+    public class LoadingTests
+    {
+        const string Pallet1 = "387123450000000001";
+        const string Pallet4 = "387123450000000004";
+
+        [Fact]
+        public void CheckedPalletsAreConfirmedAtTheTicketsDock()
+        {
+            using var run = AppRun.Start();
+            run.Open("Laden", "Laden");
+            run.Shows("2. LAAD-3002");
+            run.Open("Laden", "Laden LAAD-3001");
+            run.Shows("1/3");
+            run.Shows("1. 387123450000000002 met 6 Colli");
+            run.Scan("00" + Pallet1);
+            run.Shows("4 colli");
+            run.Scan("LOCDOCK1");
+            run.Shows("2/3");
+            run.Shows($"1. {Pallet1} met 4 Colli");
+            var ticket = run.Store.LoadTickets[0];
+            Assert.True(ticket.Pallets.Find(x => x.SSCC == Pallet1).Scanned);
+            Assert.Equal(2, ticket.Loaded);
+
+            // Left and opened again: the server's state.
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Laden", "Laden");
+            run.Shows("1. LAAD-3001");
+            run.Open("Laden", "Laden LAAD-3001");
+            run.Shows("2/3");
+            run.Shows($"2. {Pallet1} met 4 Colli");
+        }
+
+        [Fact]
+        public void WrongPalletsAndDocksAreRefused()
+        {
+            using var run = AppRun.Start();
+            run.Open("Laden", "Laden");
+            run.Shows("1. LAAD-3001");
+            run.Open("Laden", "Laden LAAD-3001");
+
+            run.Scan("387123450000000022");
+            Assert.Equal("Pallet 387123450000000022 hoort niet bij bon LAAD-3001.", run.Alert("Laden").Message);
+            run.Shows("[Dock: ] [orange] <- focus");
+
+            run.Focus("SSCC");
+            run.Scan(Pallet4);
+            run.Shows("10 colli");
+            run.Scan("DOCK2");
+            Assert.Equal("Dock is not correct", run.Alert("Laden").Message);
+            run.Shows("[Dock: ] [red] <- focus");
+            Assert.False(run.Store.LoadTickets[0].Pallets.Find(x => x.SSCC == Pallet4).Scanned);
+            run.Scan("DOCK1");
+            run.Shows("2/3");
+
+            // Loaded once: a second scan is refused and the pallet stays listed once.
+            run.Focus("SSCC");
+            run.Scan(Pallet4);
+            Assert.Equal($"Pallet {Pallet4} is al geladen.", run.Alert("Laden").Message);
+            run.Shows("2/3");
+            Assert.Single(run.Screen.Split('\n'), x => x.Contains(Pallet4));
+        }
+    }
+}
