@@ -31,6 +31,10 @@ namespace BrinoNex.Api
             api.MapPost("/unitmovements", (ApiUnitMovement movement) => store.Move(movement) ? "true" : "false");
             api.MapGet("/sscc", (string sscc = "") => store.Info(sscc));
             api.MapPost("/sscc/waitlist", (string sscc = "") => store.SetOnList(sscc));
+            api.MapGet("/tickets", (ApiTicketType type) => store.TicketsOfType(type));
+            api.MapGet("/tickets/{id}/status", (int id) => store.Status(id));
+            api.MapGet("/locations/last/stockline/{id}", (int id) => Results.Json(store.LastForStockLine(id)));
+            api.MapPut("/unitmovements", (ApiUnitMovement movement) => store.MoveIn(movement));
             api.MapGet("/tickets/check", () => store.TicketsToLoad());
             api.MapPost("/tickets/check", (ApiLoadRequest request) => store.Check(request));
             api.MapPost("/tickets/confirm", (ApiLoadConfirm confirm) => store.Confirm(confirm));

@@ -31,6 +31,21 @@ namespace BrinoNex.Api
         public List<string> Boxes { get; set; } = new List<string>();
     }
 
+    /// <summary>
+    /// A pallet moved in for a ticket line, or loaded on one, with what it brought.
+    /// </summary>
+    public class LineUnit
+    {
+        public int StockLine_Id { get; set; }
+        public string SSCC { get; set; }
+        public int Colli { get; set; }
+        public decimal Netto { get; set; }
+        public decimal Bruto { get; set; }
+        public int Location_Id { get; set; }
+        public string Labels { get; set; }
+        public decimal Temp { get; set; }
+    }
+
     public class Print
     {
         public int Printer_Id { get; set; }
@@ -45,6 +60,8 @@ namespace BrinoNex.Api
         public List<Print> Prints { get; set; } = new List<Print>();
         public List<string> WaitList { get; set; } = new List<string>();
         public List<ApiCheckTicket> LoadTickets { get; set; }
+        public List<ApiTicket> Tickets { get; set; }
+        public List<LineUnit> LineUnits { get; set; }
 
         public static Store Load()
         {
@@ -68,11 +85,17 @@ namespace BrinoNex.Api
         /// </summary>
         public Pallet Pallet(string sscc)
         {
-            if (sscc != null && sscc.Length == 20 && sscc.StartsWith("00"))
-            {
-                sscc = sscc.Substring(2);
-            }
+            sscc = WithoutIdentifier(sscc);
             return Pallets.FirstOrDefault(x => x.InStock && x.SSCC == sscc);
+        }
+
+        /// <summary>
+        /// The SSCC of a code with the "00" identifier: "00" + 18 digits counts as the 18.
+        /// </summary>
+        static string WithoutIdentifier(string code)
+        {
+            code = code ?? "";
+            return code.Length == 20 && code.StartsWith("00") ? code.Substring(2) : code;
         }
 
         /// <summary>
@@ -284,6 +307,116 @@ namespace BrinoNex.Api
             };
             Pallets.Add(pallet);
             return pallet;
+        }
+
+        /// <summary>
+        /// The full tickets of one type; each planned pallet carries the pallet as it is now.
+        /// </summary>
+        public List<ApiTicket> TicketsOfType(ApiTicketType type)
+        {
+            var tickets = Tickets.Where(x => x.TicketType == type).ToList();
+            foreach (var planned in tickets.SelectMany(x => x.TicketStockLines).SelectMany(x => x.TicketStockLineLocationUnits))
+            {
+                var pallet = Pallets.First(x => x.SSCC == planned.LocationUnit.SSCC);
+                planned.LocationUnit = new ApiLocationUnit
+                {
+                    Id = pallet.Id,
+                    SSCC = pallet.SSCC,
+                    Location_Id = pallet.Location_Id,
+                    LocationNumber = Location(pallet.Location_Id)?.Number,
+                    InBuilding = pallet.InStock,
+                    ColliAmount = pallet.Colli,
+                    Netto = pallet.Netto,
+                    Bruto = pallet.Bruto,
+                    BatchName = pallet.Batch
+                };
+            }
+            return tickets;
+        }
+
+        public ApiTicketStockLine Line(int id) => Tickets.SelectMany(x => x.TicketStockLines).FirstOrDefault(x => x.Id == id);
+
+        /// <summary>
+        /// A status for every line of the ticket, from the pallets moved in or loaded for it.
+        /// </summary>
+        public List<ApiTicketLineStatus> Status(int ticketId)
+        {
+            var ticket = Tickets.FirstOrDefault(x => x.Id == ticketId);
+            return ticket?.TicketStockLines.Select(line =>
+            {
+                var units = LineUnits.Where(x => x.StockLine_Id == line.Id).ToList();
+                return new ApiTicketLineStatus
+                {
+                    Id = line.Id,
+                    LoadedUnits = units.Count,
+                    LoadedColli = units.Sum(x => x.Colli),
+                    LoadedNetto = units.Sum(x => x.Netto),
+                    LoadedBrutto = units.Sum(x => x.Bruto),
+                    ScannedNumbers = string.Join(", ", units.Select(x => x.SSCC))
+                };
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Where the last pallet moved in for the line stands; null before the first.
+        /// </summary>
+        public ApiLocation LastForStockLine(int stockLineId)
+        {
+            var unit = LineUnits.LastOrDefault(x => x.StockLine_Id == stockLineId);
+            return unit == null ? null : Location(Pallet(unit.SSCC)?.Location_Id ?? unit.Location_Id);
+        }
+
+        /// <summary>
+        /// A pallet moved in for a ticket line: "false" for an unknown line or location or a code
+        /// that is no pallet code, "showlabel" when the article asks for labels and none came,
+        /// else the pallet (a new one when unknown) enters stock there: "true".
+        /// </summary>
+        public string MoveIn(ApiUnitMovement movement)
+        {
+            var line = Line(movement.TicketStockLine_Id);
+            var code = WithoutIdentifier(movement.Barcode);
+            if (line == null || Location(movement.Location_Id) == null || code.Length != 18 || !code.All(char.IsDigit))
+            {
+                return "false";
+            }
+            if (line.ArticleScanColli && string.IsNullOrEmpty(movement.ScanLabelBarcodes))
+            {
+                return "showlabel";
+            }
+            var pallet = Pallet(code);
+            if (pallet == null)
+            {
+                var ticket = Tickets.First(x => x.Id == line.Ticket_Id);
+                var units = Math.Max(line.Units, 1);
+                pallet = new Pallet
+                {
+                    Id = Pallets.Max(x => x.Id) + 1,
+                    SSCC = code,
+                    Customer = ticket.CustomerName,
+                    Article = line.ArticleName,
+                    ArticleNumber = line.ArticleNumberInternal,
+                    Batch = ticket.Number,
+                    DateIn = DateTime.Today.ToString("yyyy-MM-dd"),
+                    Colli = (int)(line.ColliAmount / units),
+                    Netto = line.Netto / units,
+                    Bruto = line.Bruto / units
+                };
+                Pallets.Add(pallet);
+            }
+            pallet.Location_Id = movement.Location_Id;
+            LineUnits.RemoveAll(x => x.StockLine_Id == line.Id && x.SSCC == pallet.SSCC);
+            LineUnits.Add(new LineUnit
+            {
+                StockLine_Id = line.Id,
+                SSCC = pallet.SSCC,
+                Colli = pallet.Colli,
+                Netto = pallet.Netto,
+                Bruto = pallet.Bruto,
+                Location_Id = movement.Location_Id,
+                Labels = movement.ScanLabelBarcodes,
+                Temp = movement.Temp
+            });
+            return "true";
         }
 
         /// <summary>

@@ -47,7 +47,8 @@ namespace BrinoNex.MobileHost
                     lines.AddRange(Rows(list));
                     break;
                 case Grid grid:
-                    foreach (var row in grid.Children.Where(x => x.IsVisible).GroupBy(Grid.GetRow).OrderBy(x => x.Key))
+                    // A row of height 0 is collapsed: nothing in it shows.
+                    foreach (var row in grid.Children.Where(x => x.IsVisible && !Collapsed(grid, Grid.GetRow(x))).GroupBy(Grid.GetRow).OrderBy(x => x.Key))
                     {
                         Join(lines, row.OrderBy(Grid.GetColumn));
                     }
@@ -66,12 +67,12 @@ namespace BrinoNex.MobileHost
         }
 
         /// <summary>
-        /// Views side by side on one line when each takes one line.
+        /// Views side by side on one line when each takes one line and none is a list.
         /// </summary>
         void Join(List<string> lines, IEnumerable<View> views)
         {
             var parts = views.Select(Render).Where(x => x.Count > 0).ToList();
-            if (parts.All(x => x.Count == 1))
+            if (parts.All(x => x.Count == 1) && !views.Any(x => x is ListView || x is Picker))
             {
                 if (parts.Count > 0)
                 {
@@ -100,6 +101,12 @@ namespace BrinoNex.MobileHost
                 }
                 yield return (items[i] == list.SelectedItem ? "> " : "  ") + (i + 1) + ". " + text;
             }
+        }
+
+        static bool Collapsed(Grid grid, int row)
+        {
+            var height = row < grid.RowDefinitions.Count ? grid.RowDefinitions[row].Height : GridLength.Auto;
+            return height.IsAbsolute && height.Value == 0;
         }
 
         static string Signal(VisualElement view)

@@ -131,9 +131,9 @@ namespace BrinoNex.Mobile.Pages
 
         protected override void OnAppearing()
         {
-            // The first line in the list is selected whenever the page appears, before any status
-            // is loaded.
-            if (TicketStockLineViewModels.Count > 0) SelectedTicketStockLine = TicketStockLineViewModels[0];
+            // The first line in the list is selected when the page first appears, before any status
+            // is loaded; coming back from the height or temperature dialog keeps the line.
+            if (TicketStockLineViewModels.Count > 0 && selectedTicketStockLine == null) SelectedTicketStockLine = TicketStockLineViewModels[0];
             LastLocation = "..";
             
             updateTicketLineStatus();
@@ -445,8 +445,10 @@ namespace BrinoNex.Mobile.Pages
             {
                 if (selectedLocation != null)
                 {
-                    // The one-time label request from a "showlabel" answer is cleared as soon as a
-                    // move is sent, so the next pallet goes back to the ticket's normal flow.
+                    // A LabelScan ticket, or the one move after a "showlabel" answer, sends the
+                    // labels. The one-time request is cleared once this move is sent, so the next
+                    // pallet goes back to the ticket's normal flow.
+                    var labelMove = selectedTicket.TicketProcessingType == TicketProcessingType.LabelScan || labelScanOneTime;
                     labelScanOneTime = false;
 
                     var unitMovementViewModel = new UnitMovementViewModel()
@@ -459,9 +461,9 @@ namespace BrinoNex.Mobile.Pages
                         LocationName = locationEntry.Text
                     };
                     
-                    if (selectedTicket.TicketProcessingType == TicketProcessingType.LabelScan)
+                    if (labelMove)
                     {
-                        // In SSCC mode the move's barcode is the label whose start code is "00",
+                        // In label mode the move's barcode is the label whose start code is "00",
                         // or else the "2d" label. All label barcodes also travel in
                         // ScanLabelBarcodes, joined with "##" in the order of scanLabels.
                         unitMovementViewModel.UnitMovement.Barcode = 
