@@ -35,6 +35,9 @@ namespace BrinoNex.Api
             api.MapGet("/tickets/{id}/status", (int id) => store.Status(id));
             api.MapGet("/locations/last/stockline/{id}", (int id) => Results.Json(store.LastForStockLine(id)));
             api.MapPut("/unitmovements", (ApiUnitMovement movement) => store.MoveIn(movement));
+            api.MapGet("/ticketlines/{id}/units", (int id) => store.LoadedUnits(id));
+            api.MapPost("/unitoutbound", (ApiUnitOutbound unit) => store.LoadOut(unit));
+            api.MapPost("/unitoutbound/prepare", (ApiUnitOutbound unit) => store.Prepare(unit));
             api.MapGet("/tickets/check", () => store.TicketsToLoad());
             api.MapPost("/tickets/check", (ApiLoadRequest request) => store.Check(request));
             api.MapPost("/tickets/confirm", (ApiLoadConfirm confirm) => store.Confirm(confirm));

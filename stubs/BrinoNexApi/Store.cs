@@ -62,6 +62,7 @@ namespace BrinoNex.Api
         public List<ApiCheckTicket> LoadTickets { get; set; }
         public List<ApiTicket> Tickets { get; set; }
         public List<LineUnit> LineUnits { get; set; }
+        public List<string> PreparedTransfers { get; set; } = new List<string>();
 
         public static Store Load()
         {
@@ -352,9 +353,115 @@ namespace BrinoNex.Api
                     LoadedColli = units.Sum(x => x.Colli),
                     LoadedNetto = units.Sum(x => x.Netto),
                     LoadedBrutto = units.Sum(x => x.Bruto),
-                    ScannedNumbers = string.Join(", ", units.Select(x => x.SSCC))
+                    ScannedNumbers = string.Join(", ", units.Select(x => x.SSCC)),
+                    NextAction = Transfer(line) is string transfer && !PreparedTransfers.Contains(transfer)
+                        ? new ApiTicketLineAction { Action = ApiActionType.PrepareForTransfer, Message = $"Zet transferpallet {transfer} klaar" }
+                        : null
                 };
             }).ToList();
+        }
+
+        /// <summary>
+        /// The SSCC of the line's transfer pallet, if it has one.
+        /// </summary>
+        static string Transfer(ApiTicketStockLine line) => line.TicketStockLineLocationUnits.FirstOrDefault(x => x.IsTransferPallet)?.LocationUnit.SSCC;
+
+        /// <summary>
+        /// The pallets loaded on the line.
+        /// </summary>
+        public List<ApiLocationUnit> LoadedUnits(int stockLineId)
+        {
+            var line = Line(stockLineId);
+            return LineUnits.Where(x => x.StockLine_Id == stockLineId).Select(x => new ApiLocationUnit
+            {
+                Id = Pallets.First(p => p.SSCC == x.SSCC).Id,
+                SSCC = x.SSCC,
+                ColliAmount = x.Colli,
+                Netto = x.Netto,
+                Bruto = x.Bruto,
+                IsTransfer = Transfer(line) == x.SSCC
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Loads a pallet on an outbound line, or for a repack the colli or netto taken from it
+        /// onto a new pallet whose label is printed: "ok", or the code of the refusal.
+        /// </summary>
+        public string LoadOut(ApiUnitOutbound unit)
+        {
+            var line = Line(unit.TicketStockLine_Id);
+            var ticket = Tickets.FirstOrDefault(x => x.Id == line?.Ticket_Id);
+            var code = WithoutIdentifier(unit.Barcode);
+            var pallet = Pallets.FirstOrDefault(x => x.SSCC == code);
+            if (ticket == null || pallet == null)
+            {
+                return "pallet-error";
+            }
+            if (ticket.ProcessingState == ProcessingState.Completed)
+            {
+                return "ticket-done";
+            }
+            var loads = LineUnits.Where(x => x.SSCC == pallet.SSCC && Line(x.StockLine_Id) is ApiTicketStockLine other && Tickets.First(t => t.Id == other.Ticket_Id).TicketType == ApiTicketType.Outbound).ToList();
+            if (loads.Any(x => x.StockLine_Id == line.Id))
+            {
+                return "pallet-scanned";
+            }
+            if (loads.Any(x => Line(x.StockLine_Id).Ticket_Id != ticket.Id))
+            {
+                return "pallet-on-other";
+            }
+            if (pallet.ArticleNumber != line.ArticleNumberInternal)
+            {
+                return "pallet-error";
+            }
+            var load = new LineUnit { StockLine_Id = line.Id, SSCC = pallet.SSCC, Colli = pallet.Colli, Netto = pallet.Netto, Bruto = pallet.Bruto, Location_Id = ticket.DockLocation_Id, Temp = unit.Temp };
+            if (unit.RepackType == ApiRepackType.Netto || unit.RepackType == ApiRepackType.Colli)
+            {
+                if (unit.RepackType == ApiRepackType.Netto && (unit.Netto <= 0 || unit.Netto > pallet.Netto))
+                {
+                    return "repack-failed";
+                }
+                if (unit.RepackType == ApiRepackType.Colli && (unit.Colli <= 0 || unit.Colli > pallet.Colli))
+                {
+                    return "transfer-stock-error";
+                }
+                // The asked netto or colli is taken, the rest in the same share.
+                var share = unit.RepackType == ApiRepackType.Netto ? unit.Netto / pallet.Netto : (decimal)unit.Colli / pallet.Colli;
+                var repacked = NewPallet(pallet);
+                repacked.Colli = unit.RepackType == ApiRepackType.Colli ? unit.Colli : (int)Math.Round(pallet.Colli * share);
+                repacked.Netto = unit.RepackType == ApiRepackType.Netto ? unit.Netto : Math.Round(pallet.Netto * share, 2);
+                repacked.Bruto = Math.Round(pallet.Bruto * share, 2);
+                repacked.Location_Id = ticket.DockLocation_Id;
+                pallet.Colli -= repacked.Colli;
+                pallet.Netto -= repacked.Netto;
+                pallet.Bruto -= repacked.Bruto;
+                load = new LineUnit { StockLine_Id = line.Id, SSCC = pallet.SSCC, Colli = repacked.Colli, Netto = repacked.Netto, Bruto = repacked.Bruto, Location_Id = ticket.DockLocation_Id, Temp = unit.Temp };
+                PrintLabel(unit.Printer_Id, repacked.SSCC);
+            }
+            else
+            {
+                pallet.Location_Id = ticket.DockLocation_Id;
+            }
+            LineUnits.Add(load);
+            return "ok";
+        }
+
+        /// <summary>
+        /// Prepares the line's transfer pallet; another pallet is refused.
+        /// </summary>
+        public string Prepare(ApiUnitOutbound unit)
+        {
+            var line = Line(unit.TicketStockLine_Id);
+            var transfer = line == null ? null : Transfer(line);
+            if (transfer == null || transfer != WithoutIdentifier(unit.Barcode))
+            {
+                return "pallet-error";
+            }
+            if (!PreparedTransfers.Contains(transfer))
+            {
+                PreparedTransfers.Add(transfer);
+            }
+            return "ok";
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace BrinoNex.MobileHost
                 DependencyService.RegisterSingleton<IKeyboardHelper>(new KeyboardHelper());
                 main.Error += e => current?.Report("(error) " + e);
                 Console.SetOut(TextWriter.Synchronized(new ConsoleTap(Console.Out)));
-                MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) => current?.ShowAlert(args));
+                MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) => current?.ShowAlert(page, args));
             }
             Device.SetIdiom(phoneIdiom ? TargetIdiom.Phone : TargetIdiom.Tablet);
             Xamarin.Essentials.Preferences.FilePath = settingsFile;
@@ -184,8 +184,19 @@ namespace BrinoNex.MobileHost
             }
         }
 
-        void ShowAlert(AlertArguments args)
+        void ShowAlert(Page page, AlertArguments args)
         {
+            // An app started before this one has no screen any more.
+            Element root = page;
+            while (root.Parent != null)
+            {
+                root = root.Parent;
+            }
+            if (root is Application && root != App)
+            {
+                return;
+            }
+
             var alert = new Alert { Arguments = args };
             lock (alerts)
             {

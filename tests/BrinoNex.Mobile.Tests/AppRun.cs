@@ -84,16 +84,30 @@ namespace BrinoNex.Mobile.Tests
         }
 
         /// <summary>
+        /// The temperature dialog, closed with its default.
+        /// </summary>
+        public void CloseTemperature()
+        {
+            Shows("Minimale temperatuur?");
+            Tap("Sluiten");
+        }
+
+        /// <summary>
         /// Waits for an alert, checks it and answers it.
         /// </summary>
         public Alert Alert(string title, bool accept = true)
         {
             Assert.True(Phone.WaitUntil(() => Phone.Alerts.Count > 0), "no alert on:\n" + Screen);
             var alert = Phone.Alerts[0];
-            Assert.Equal(title, alert.Title);
+            Assert.True(title == alert.Title, $"alert {alert} instead of {title} on:\n{Screen}");
             Phone.Answer(accept);
             return alert;
         }
+
+        /// <summary>
+        /// Stops the server: the app can no longer reach it.
+        /// </summary>
+        public void StopServer() => server.StopAsync().GetAwaiter().GetResult();
 
         public void Dispose()
         {

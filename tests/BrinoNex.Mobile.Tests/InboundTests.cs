@@ -14,15 +14,6 @@ namespace BrinoNex.Mobile.Tests
             run.Shows(": ] <- focus");
         }
 
-        /// <summary>
-        /// The temperature dialog, closed with its default.
-        /// </summary>
-        static void Temperature(AppRun run)
-        {
-            run.Shows("Minimale temperatuur?");
-            run.Tap("Sluiten");
-        }
-
         [Fact]
         public void InboundTicketsAreListedWithTheDetailsOfTheSelectedOne()
         {
@@ -58,7 +49,7 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("0 / 2 x Europallet");
             run.Scan("387123450000000701");
             run.Scan("DOCK1");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("1 / 2 x Europallet");
             run.Shows("387123450000000701  DOCK1");
         }
@@ -81,7 +72,7 @@ namespace BrinoNex.Mobile.Tests
             run.Scan("A03-1");
             run.Shows("Voer de hoogte in.");
             run.Tap("5");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("387123450000000801  A03-5");
             run.Shows("[green]");
             run.Shows("> 2. Kipfilet  A100  1 / 6 x Europallet");
@@ -121,7 +112,7 @@ namespace BrinoNex.Mobile.Tests
             run.Focus("Locatie");
             run.Phone.Type("DOCK1");
             run.Tap("Verplaatsen");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("[red]");
             run.Shows("[Locatie: ]");
             Assert.Empty(run.Store.LineUnits.FindAll(x => x.StockLine_Id == 31));
@@ -142,7 +133,7 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("[Locatie: ] <- focus");
             run.Scan("A02-1");
             run.Tap("1");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("00387123450000000601  A02-1");
             var unit = Assert.Single(run.Store.LineUnits, x => x.StockLine_Id == 21);
             Assert.Equal("387123450000000601", unit.SSCC);
@@ -157,14 +148,14 @@ namespace BrinoNex.Mobile.Tests
             OpenTicket(run, 1, "> 1. Gehakt  A200  0 / 4 x Europallet");
             run.Scan("387123450000000501");
             run.Scan("DOCK1");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("1. 00  00387123450000000501");
             run.Shows("[Scan een label met 2D: 387123450000000501] <- focus");
             Assert.Empty(run.Store.LineUnits.FindAll(x => x.StockLine_Id == 12));
             run.Scan("2D12345678901");
             run.Scan("A01-1");
             run.Tap("3");
-            Temperature(run);
+            run.CloseTemperature();
             run.Shows("00387123450000000501  A01-3");
             var unit = Assert.Single(run.Store.LineUnits, x => x.StockLine_Id == 12);
             Assert.Equal("00387123450000000501##2D12345678901", unit.Labels);

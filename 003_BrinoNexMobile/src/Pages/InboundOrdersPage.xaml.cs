@@ -82,8 +82,9 @@ namespace BrinoNex.Mobile.Pages
 					apiTickets.ForEach(x => x.BackgroundColor = x.ProcessingState == ProcessingState.Processing ? "#FFE8A3" : "White");
 					Device.BeginInvokeOnMainThread(() =>
 					{
+						// The selected ticket stays selected; at first the first one is.
 						Tickets = apiTickets;
-						SelectedTicket = apiTickets.FirstOrDefault();
+						SelectedTicket = apiTickets.FirstOrDefault(x => x.Id == SelectedTicket?.Id) ?? apiTickets.FirstOrDefault();
 					});
 				}
 			});
