@@ -30,6 +30,7 @@ namespace BrinoNex.Mobile.Tests
             // The same box again is no longer on the from-pallet.
             run.Scan(Box1);
             Assert.Contains("staat niet op pallet " + From, run.Alert("Colli mislukt").Message);
+            run.Shows("] [red]");
             run.Shows("[Scan de doos: ] <- focus");
 
             run.Tap("Annuleren");
