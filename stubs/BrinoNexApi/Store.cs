@@ -414,7 +414,8 @@ namespace BrinoNex.Api
             {
                 return "pallet-error";
             }
-            var load = new LineUnit { StockLine_Id = line.Id, SSCC = pallet.SSCC, Colli = pallet.Colli, Netto = pallet.Netto, Bruto = pallet.Bruto, Location_Id = ticket.DockLocation_Id, Temp = unit.Temp };
+            // What the line gets: the whole pallet, or for a repack the pallet taken from it.
+            var loaded = pallet;
             if (unit.RepackType == ApiRepackType.Netto || unit.RepackType == ApiRepackType.Colli)
             {
                 if (unit.RepackType == ApiRepackType.Netto && (unit.Netto <= 0 || unit.Netto > pallet.Netto))
@@ -435,14 +436,14 @@ namespace BrinoNex.Api
                 pallet.Colli -= repacked.Colli;
                 pallet.Netto -= repacked.Netto;
                 pallet.Bruto -= repacked.Bruto;
-                load = new LineUnit { StockLine_Id = line.Id, SSCC = pallet.SSCC, Colli = repacked.Colli, Netto = repacked.Netto, Bruto = repacked.Bruto, Location_Id = ticket.DockLocation_Id, Temp = unit.Temp };
+                loaded = repacked;
                 PrintLabel(unit.Printer_Id, repacked.SSCC);
             }
             else
             {
                 pallet.Location_Id = ticket.DockLocation_Id;
             }
-            LineUnits.Add(load);
+            LineUnits.Add(new LineUnit { StockLine_Id = line.Id, SSCC = pallet.SSCC, Colli = loaded.Colli, Netto = loaded.Netto, Bruto = loaded.Bruto, Location_Id = ticket.DockLocation_Id, Temp = unit.Temp });
             return "ok";
         }
 

@@ -7,13 +7,22 @@ namespace BrinoNex.Mobile.Tests
         const string Pallet1 = "387123450000000001";
         const string Pallet4 = "387123450000000004";
 
+        /// <summary>
+        /// Opens Laden and loads LAAD-3001, the first ticket.
+        /// </summary>
+        static void OpenFirstTicket(AppRun run)
+        {
+            run.Open("Laden", "Laden");
+            run.Shows("1. LAAD-3001");
+            run.Shows("2. LAAD-3002");
+            run.Open("Laden", "Laden LAAD-3001");
+        }
+
         [Fact]
         public void CheckedPalletsAreConfirmedAtTheTicketsDock()
         {
             using var run = AppRun.Start();
-            run.Open("Laden", "Laden");
-            run.Shows("2. LAAD-3002");
-            run.Open("Laden", "Laden LAAD-3001");
+            OpenFirstTicket(run);
             run.Shows("1/3");
             run.Shows("1. 387123450000000002 met 6 Colli");
             run.Scan("00" + Pallet1);
@@ -27,9 +36,7 @@ namespace BrinoNex.Mobile.Tests
 
             // Left and opened again: the server's state.
             run.Tap("SCHERM TERUG GAAN");
-            run.Open("Laden", "Laden");
-            run.Shows("1. LAAD-3001");
-            run.Open("Laden", "Laden LAAD-3001");
+            OpenFirstTicket(run);
             run.Shows("2/3");
             run.Shows($"2. {Pallet1} met 4 Colli");
         }
@@ -38,9 +45,7 @@ namespace BrinoNex.Mobile.Tests
         public void WrongPalletsAndDocksAreRefused()
         {
             using var run = AppRun.Start();
-            run.Open("Laden", "Laden");
-            run.Shows("1. LAAD-3001");
-            run.Open("Laden", "Laden LAAD-3001");
+            OpenFirstTicket(run);
 
             run.Scan("387123450000000022");
             Assert.Equal("Pallet 387123450000000022 hoort niet bij bon LAAD-3001.", run.Alert("Laden").Message);
