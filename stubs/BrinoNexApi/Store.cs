@@ -215,10 +215,10 @@ namespace BrinoNex.Api
         Pallet BoxPallet(string box) => Pallets.FirstOrDefault(x => x.InStock && x.Boxes.Contains(box));
 
         /// <summary>
-        /// Moves boxes from one pallet to another with their share of the colli and weights:
-        /// "true", or why not.
+        /// Moves boxes from one pallet to another with their share of the colli and weights, or
+        /// with all of them: "true", or why not.
         /// </summary>
-        public string Transfer(string fromSSCC, string toSSCC, List<string> boxes)
+        public string Transfer(string fromSSCC, string toSSCC, List<string> boxes, bool all = false)
         {
             var from = Pallet(fromSSCC);
             var to = Pallet(toSSCC);
@@ -235,7 +235,7 @@ namespace BrinoNex.Api
             {
                 return $"Doos {missing} staat niet op pallet {from.SSCC}.";
             }
-            MoveBoxes(from, to, boxes);
+            MoveBoxes(from, to, boxes, all);
             return "true";
         }
 
@@ -250,12 +250,11 @@ namespace BrinoNex.Api
             {
                 return $"Pallet {from.SSCC} is leeg.";
             }
-            return Transfer(transfer.FromSSCC, transfer.ToSSCC, transfer.Barcodes?.Count > 0 ? transfer.Barcodes : from?.Boxes.ToList() ?? new List<string>());
+            return Transfer(transfer.FromSSCC, transfer.ToSSCC, transfer.Barcodes?.Count > 0 ? transfer.Barcodes : from?.Boxes.ToList() ?? new List<string>(), !(transfer.Barcodes?.Count > 0));
         }
 
-        void MoveBoxes(Pallet from, Pallet to, List<string> boxes)
+        void MoveBoxes(Pallet from, Pallet to, List<string> boxes, bool all = false)
         {
-            var all = boxes.Count == from.Boxes.Count;
             var colli = all ? from.Colli : Math.Min(boxes.Count, from.Colli);
             var netto = all ? from.Netto : from.Colli == 0 ? 0 : from.Netto / from.Colli * colli;
             var bruto = all ? from.Bruto : from.Colli == 0 ? 0 : from.Bruto / from.Colli * colli;

@@ -39,6 +39,11 @@ namespace BrinoNex.Mobile.Tests
         {
             using var run = AppRun.Start();
             run.Open("Samenvoegen", "Samenvoegen");
+            var fresh = run.Screen;
+            run.Tap("Samenvoegen");
+            run.Phone.Settle();
+            Assert.Equal(fresh, run.Screen);
+            Assert.Empty(run.Phone.Errors);
             run.Tap("Annuleren");
             run.Scan("PAL-1");
             run.Shows("[Eerste pallet SSCC: ] [red] <- focus");
