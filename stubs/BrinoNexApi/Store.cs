@@ -250,7 +250,8 @@ namespace BrinoNex.Api
             {
                 return $"Pallet {from.SSCC} is leeg.";
             }
-            return Transfer(transfer.FromSSCC, transfer.ToSSCC, transfer.Barcodes?.Count > 0 ? transfer.Barcodes : from?.Boxes.ToList() ?? new List<string>(), !(transfer.Barcodes?.Count > 0));
+            var all = !(transfer.Barcodes?.Count > 0);
+            return Transfer(transfer.FromSSCC, transfer.ToSSCC, all ? from?.Boxes.ToList() ?? new List<string>() : transfer.Barcodes, all);
         }
 
         void MoveBoxes(Pallet from, Pallet to, List<string> boxes, bool all = false)
