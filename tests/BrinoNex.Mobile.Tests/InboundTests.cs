@@ -139,6 +139,20 @@ namespace BrinoNex.Mobile.Tests
             Assert.Equal("387123450000000601", unit.SSCC);
             Assert.Equal("00387123450000000601##9912345678901234", unit.Labels);
             Assert.Equal(111, run.Store.Pallet("387123450000000601").Location_Id);
+
+            // Two labels with one start code, neither 00 nor 2D: each scan fills the next label,
+            // and the move goes with the scanned code, which is no pallet code.
+            run.Tap("Omlaag");
+            run.Shows("> 2. Rollade");
+            run.Shows("[Scan een label met 01: ] <- focus");
+            run.Scan("01387123450000000611");
+            run.Scan("01387123450000000612");
+            run.Shows("1. 01  01387123450000000611" + System.Environment.NewLine + "  2. 01  01387123450000000612");
+            run.Shows("[Locatie: ] <- focus");
+            run.Scan("DOCK1");
+            run.CloseTemperature();
+            run.Shows("[red]");
+            Assert.Empty(run.Store.LineUnits.FindAll(x => x.StockLine_Id == 22));
         }
 
         [Fact]

@@ -49,9 +49,8 @@ namespace BrinoNex.Mobile.Tests
 
             run.Scan("387123450000000022");
             Assert.Equal("Pallet 387123450000000022 hoort niet bij bon LAAD-3001.", run.Alert("Laden").Message);
-            run.Shows("[Dock: ] [orange] <- focus");
+            run.Shows("[SSCC: ] [orange] <- focus");
 
-            run.Focus("SSCC");
             run.Scan(Pallet4);
             run.Shows("10 colli");
             run.Scan("DOCK2");
@@ -60,9 +59,9 @@ namespace BrinoNex.Mobile.Tests
             Assert.False(run.Store.LoadTickets[0].Pallets.Find(x => x.SSCC == Pallet4).Scanned);
             run.Scan("DOCK1");
             run.Shows("2/3");
+            run.Shows("[SSCC: ] <- focus" + System.Environment.NewLine + "[Dock: ]" + System.Environment.NewLine);
 
             // Loaded once: a second scan is refused and the pallet stays listed once.
-            run.Focus("SSCC");
             run.Scan(Pallet4);
             Assert.Equal($"Pallet {Pallet4} is al geladen.", run.Alert("Laden").Message);
             run.Shows("2/3");

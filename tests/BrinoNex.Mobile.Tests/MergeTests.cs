@@ -32,6 +32,17 @@ namespace BrinoNex.Mobile.Tests
             Assert.Null(run.Store.Pallet(Third));
             Assert.Equal(Lead, Assert.Single(run.Store.Prints).SSCC);
             Assert.Equal(2, run.Store.Prints[0].Printer_Id);
+
+            // Pallets listed on one screen are gone from the next new one.
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Samenvoegen", "Samenvoegen");
+            run.Scan(Lead);
+            run.Scan(Third);
+            run.Shows("1. " + Third);
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Samenvoegen", "Samenvoegen");
+            run.Shows("[Eerste pallet SSCC: ] <- focus");
+            Assert.DoesNotContain(Third, run.Screen);
         }
 
         [Fact]
@@ -49,6 +60,16 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("[Eerste pallet SSCC: ] [red] <- focus");
             run.Scan(Lead);
             run.Scan("387123450000000003");
+
+            // The printer dialog closed without a printer: nothing is sent.
+            run.Tap("Samenvoegen");
+            run.Shows("== Selecteer een printer ==");
+            run.Tap("SCHERM TERUG GAAN");
+            run.Shows("== Samenvoegen ==");
+            run.Phone.Settle();
+            Assert.Empty(run.Phone.Alerts);
+            Assert.Empty(run.Phone.Errors);
+
             run.Tap("Samenvoegen");
             run.ChoosePrinter(1);
             Assert.Equal("Pallet 387123450000000003 is geblokkeerd.", run.Alert("Samenvoegen").Message);

@@ -152,8 +152,12 @@ namespace BrinoNex.Mobile.Tests
             run.Tap("Omlaag");
             run.Tap("Omlaag");
             run.Shows("> 5. Kaas");
-            Load(run, 13, "20 / 30 Colli");
+            run.Scan(Pallet(13));
+            run.Shows("20 / 30 Colli");
+            // The next pallet during the green flash, and a while in the printer dialog.
             run.Scan(Pallet(14));
+            run.Shows("== Selecteer een printer ==");
+            System.Threading.Thread.Sleep(3000);
             run.ChoosePrinter(1);
             run.Shows("30 / 30 Colli");
             Assert.Equal(10, run.Store.LineUnits.Find(x => x.SSCC == Pallet(14)).Colli);
@@ -220,6 +224,15 @@ namespace BrinoNex.Mobile.Tests
             // The server stopped.
             run.Shows(Ready);
             run.StopServer();
+            run.Scan(Pallet(21));
+            run.CloseTemperature();
+            Assert.StartsWith("Connectie problemen!", run.Alert("Fout").Message);
+
+            // Opened with the server stopped: the line has no status, and the same alert shows.
+            run.Tap("SCHERM TERUG GAAN");
+            run.Tap("Bon openen");
+            run.Shows("== Uitslag UIT-2002 ==");
+            run.Shows("> 1. Kipfilet");
             run.Scan(Pallet(21));
             run.CloseTemperature();
             Assert.StartsWith("Connectie problemen!", run.Alert("Fout").Message);

@@ -27,6 +27,12 @@ namespace BrinoNex.Mobile.Tests
             run.Shows("[Scan het SSCC label, code 00: ] <- focus");
             Assert.Equal(6, run.Store.Pallet(Pallet).Boxes.Count);
             Assert.Contains("BOX-D", run.Store.Pallet(Pallet).Boxes);
+
+            // Starting over: boxes wait for the next pallet.
+            run.Focus("Scan de doos label");
+            run.Scan("BOX-E");
+            run.Phone.Settle();
+            Assert.Empty(run.Phone.Alerts);
         }
 
         [Fact]
@@ -34,6 +40,17 @@ namespace BrinoNex.Mobile.Tests
         {
             using var run = AppRun.Start();
             run.Open("Dozen scannen", "Dozen scannen");
+
+            // A box before any pallet is not sent; an unknown pallet is reported.
+            run.Focus("Scan de doos label");
+            run.Scan("BOX-A");
+            run.Phone.Settle();
+            Assert.Empty(run.Phone.Alerts);
+            run.Focus("Scan het SSCC label, code 00");
+            run.Scan("387123450000099999");
+            run.Alert("Mislukt");
+
+            run.Focus("Scan het SSCC label, code 00");
             run.Scan(Pallet);
             run.Shows("Aantal gescant:  2");
             run.Scan("BOX-A");

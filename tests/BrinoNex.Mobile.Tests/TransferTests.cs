@@ -36,6 +36,18 @@ namespace BrinoNex.Mobile.Tests
             run.Tap("Annuleren");
             run.Shows("Scan de pallet (vanaf)" + System.Environment.NewLine + "[Scan de pallet: ] <- focus");
             Assert.DoesNotContain(Box1, run.Screen);
+
+            // Boxes listed on one screen are gone from the next new one.
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Hevelen", "Hevelen");
+            run.Scan(From);
+            run.Scan(To);
+            run.Scan(Box2);
+            run.Shows("1. " + Box2);
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Hevelen", "Hevelen");
+            run.Shows("[Scan de pallet: ] <- focus");
+            Assert.DoesNotContain(Box2, run.Screen);
         }
 
         [Fact]
@@ -47,6 +59,17 @@ namespace BrinoNex.Mobile.Tests
             run.Scan(From);
             run.Focus("Scan de doos");
             run.Phone.Type(Box2);
+
+            // The printer dialog closed without a printer: nothing is sent.
+            var pallets = run.Store.Pallets.Count;
+            run.Tap("Hevel naar nieuwe pallet");
+            run.Shows("== Selecteer een printer ==");
+            run.Tap("SCHERM TERUG GAAN");
+            run.Shows("== Hevelen ==");
+            run.Phone.Settle();
+            Assert.Empty(run.Phone.Errors);
+            Assert.Equal(pallets, run.Store.Pallets.Count);
+
             run.Tap("Hevel naar nieuwe pallet");
             run.ChoosePrinter(1);
             run.Shows("Aantal: 1");

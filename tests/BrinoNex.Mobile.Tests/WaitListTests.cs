@@ -33,6 +33,16 @@ namespace BrinoNex.Mobile.Tests
             run.Tap("Annuleren");
             run.Shows("Wachtlijst" + System.Environment.NewLine + "(Annuleren)");
             run.Shows("[Scan een pallet (00): ] <- focus");
+
+            // Pallets listed on one screen are gone from the next new one.
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Wachtlijst", "Samenvoegen");
+            run.Scan("387123450000000004");
+            run.Shows("1. 387123450000000004");
+            run.Tap("SCHERM TERUG GAAN");
+            run.Open("Wachtlijst", "Samenvoegen");
+            run.Shows("[Scan een pallet (00): ] <- focus");
+            Assert.DoesNotContain("387123450000000004", run.Screen);
         }
     }
 }

@@ -163,7 +163,7 @@ namespace BrinoNex.Mobile.Pages
                     
                     ticketLine.TicketLineStatus = statusLine;
 
-                    await setLastLocation(ticketLine);
+                    if (ticketLine == selectedTicketStockLine) await setLastLocation(ticketLine);
                 }
             });
         }
@@ -173,11 +173,11 @@ namespace BrinoNex.Mobile.Pages
             Task.Run(async () =>
             {
                 var location = await LocationsService.LastForStockLine(line.TicketStockLine.Id);
-                // When no location is known, "Onbekend" is shown.
-                LastLocation = location?.Number ?? "Onbekend";
 
                 Device.BeginInvokeOnMainThread(delegate
                 {
+                    // When no location is known, "Onbekend" is shown.
+                    LastLocation = location?.Number ?? "Onbekend";
                     OnPropertyChanged("LastLocation");
                 });
             });
@@ -288,11 +288,11 @@ namespace BrinoNex.Mobile.Pages
                     ssccEntry.Text = InputHelper.StripChars(ssccEntry.Text);
 
                     var foundLabel = false;
-                    // A scan fills the first label whose start code it begins with. Any later
+                    // A scan fills the first empty label whose start code it begins with. Any later
                     // labels with the same start code are left for the next scans.
                     foreach (var label in ScanLabels)
                     {
-                        if (!ssccEntry.Text.StartsWith(label.StartCode)) continue;
+                        if (!ssccEntry.Text.StartsWith(label.StartCode) || !string.IsNullOrWhiteSpace(label.Barcode)) continue;
                         
                         label.Barcode = ssccEntry.Text;
                         foundLabel = true;
@@ -419,7 +419,7 @@ namespace BrinoNex.Mobile.Pages
 
             if (SelectedTicketStockLine.TicketLineStatus == null)
             {
-                var outboundUnits = SelectedTicketStockLine.UnitOutboundViewModels.Count(x => x.ApiUnitOutbound != null);
+                var outboundUnits = SelectedTicketStockLine.UnitOutboundViewModels?.Count(x => x.ApiUnitOutbound != null) ?? 0;
                 if (outboundUnits % 6 == 0 || outboundUnits == 0)
                 {
                     // Every sixth pallet needs a reading. With no server status yet, the count
@@ -464,10 +464,10 @@ namespace BrinoNex.Mobile.Pages
                     if (labelMove)
                     {
                         // In label mode the move's barcode is the label whose start code is "00",
-                        // or else the "2d" label. All label barcodes also travel in
-                        // ScanLabelBarcodes, joined with "##" in the order of scanLabels.
+                        // or else the "2d" label, or else the scanned code. All label barcodes also
+                        // travel in ScanLabelBarcodes, joined with "##" in the order of scanLabels.
                         unitMovementViewModel.UnitMovement.Barcode = 
-                            scanLabels.FirstOrDefault(x => x.StartCode.Equals("00"))?.Barcode ?? scanLabels.Find(x => x.StartCode.ToLower().Equals("2d")).Barcode;
+                            scanLabels.FirstOrDefault(x => x.StartCode.Equals("00"))?.Barcode ?? scanLabels.Find(x => x.StartCode.ToLower().Equals("2d"))?.Barcode ?? ssccEntry.Text;
 
                         unitMovementViewModel.UnitMovement.ScanLabelBarcodes = string.Join("##", scanLabels.Select(x => x.Barcode));
                     }

@@ -125,8 +125,8 @@ namespace BrinoNex.Mobile.Pages
                     {
                         DisplayAlert("Laden", lastLoadResponse.Message, "Ok");
                         ssccEntry.Text = "";
-                        locationEntry.Focus();
-                        locationEntry.BackgroundColor = Color.Orange;
+                        ssccEntry.Focus();
+                        ssccEntry.BackgroundColor = Color.Orange;
                         lastLoadResponse = null;
                     }
                 }
@@ -151,8 +151,8 @@ namespace BrinoNex.Mobile.Pages
                     if (confirmResult.Valid)
                     {
                         ssccEntry.Text = "";
-                        ssccEntry.Text = "";
-                        locationEntry.Focus();
+                        locationEntry.Text = "";
+                        ssccEntry.Focus();
                         locationEntry.BackgroundColor = Color.White;
                         // A code of 20 or more characters keeps the 18 characters after the first
                         // two, e.g. 22 + 18 digits gives the 18 digits, so scans with and without

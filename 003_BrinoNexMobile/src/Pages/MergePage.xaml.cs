@@ -17,8 +17,9 @@ namespace BrinoNex.Mobile.Pages
             BindableProperty.Create("ScannedLinesProperty",
                                     typeof(ObservableCollection<String>),
                                     typeof(MergePage),
-                                    new ObservableCollection<String>(),
-                                    BindingMode.OneWayToSource);
+                                    null,
+                                    BindingMode.OneWayToSource,
+                                    defaultValueCreator: bindable => new ObservableCollection<String>());
         public MergePage()
         {
             // The context is set before the XAML loads, so the ListView binding to ScannedLines
@@ -107,6 +108,9 @@ namespace BrinoNex.Mobile.Pages
                     // The printer is chosen before the request is built, because its Id is read
                     // below.
                     App.SelectedPrinter = await PrinterPage.Show();
+                    // A dialog closed without a printer sends nothing.
+                    if (App.SelectedPrinter == null)
+                        return;
                 }
                 var combine = new ApiCombineUnits();
                 combine.LeadSSCC = ssccEntry.Text;

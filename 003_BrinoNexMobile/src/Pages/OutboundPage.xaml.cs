@@ -188,7 +188,7 @@ namespace BrinoNex.Mobile.Pages
 
                         // A pending NextAction opens the instruction row at height 50 and beeps;
                         // otherwise the row collapses to 0 and its text is cleared.
-                        if (selectedTicketStockLine.TicketLineStatus.NextAction != null)
+                        if (selectedTicketStockLine.TicketLineStatus?.NextAction != null)
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
@@ -334,7 +334,7 @@ namespace BrinoNex.Mobile.Pages
                     // A pending PrepareForTransfer action takes priority over the transfer and repack handling.
                     // It sends the planned colli, bruto and netto through Prepare instead of
                     // PostUnitOubound.
-                    if (selectedTicketStockLine.TicketLineStatus.NextAction != null && selectedTicketStockLine.TicketLineStatus.NextAction.Action == ApiActionType.PrepareForTransfer)
+                    if (selectedTicketStockLine.TicketLineStatus?.NextAction != null && selectedTicketStockLine.TicketLineStatus.NextAction.Action == ApiActionType.PrepareForTransfer)
                     {
                         makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli, 
                                          selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Bruto, 
@@ -358,7 +358,7 @@ namespace BrinoNex.Mobile.Pages
                                             // The limit is inclusive: with MaxNetto 1000 and 800
                                             // already loaded, a 200 pallet passes and a 300 pallet
                                             // is refused.
-                                            if (TicketStockLineViewModel.TicketLineStatus.LoadedNetto + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Netto > TicketStockLineViewModel.TicketStockLine.MaxNetto)
+                                            if ((TicketStockLineViewModel.TicketLineStatus?.LoadedNetto ?? 0) + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Netto > TicketStockLineViewModel.TicketStockLine.MaxNetto)
                                             {
                                                 ((App)App.Current).Beep(1);
                                                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Te veel gewicht", $"Pallet kan niet gescant worden, het gewicht komt boven de maximale netto kilo's van {TicketStockLineViewModel.TicketStockLine.MaxNetto}", "Ok");
@@ -396,9 +396,9 @@ namespace BrinoNex.Mobile.Pages
                                         if (TicketStockLineViewModel.TicketStockLine.FreeChoice)
                                         {
                                             // check if colli amount + this colli amount is higher than the unit amount.
-                                            if (TicketStockLineViewModel.TicketLineStatus.LoadedColli + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli > (int)TicketStockLineViewModel.TicketStockLine.ColliAmount)
+                                            if ((TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0) + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli > (int)TicketStockLineViewModel.TicketStockLine.ColliAmount)
                                             {
-                                                int col = (int)TicketStockLineViewModel.TicketStockLine.ColliAmount - TicketStockLineViewModel.TicketLineStatus.LoadedColli;
+                                                int col = (int)TicketStockLineViewModel.TicketStockLine.ColliAmount - (TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0);
                                                 if (printer == null)
                                                     printer = await PrinterPage.Show();
                                                 if (printer == null)
@@ -437,7 +437,7 @@ namespace BrinoNex.Mobile.Pages
                                     {
                                         // check if were exceeding amount of pallets in ticket.
                                         if (TicketStockLineViewModel.TicketStockLine.FreeChoice)
-                                            if (TicketStockLineViewModel.TicketLineStatus.LoadedUnits == TicketStockLineViewModel.TicketStockLine.Units)
+                                            if (TicketStockLineViewModel.TicketLineStatus?.LoadedUnits == TicketStockLineViewModel.TicketStockLine.Units)
                                             {
                                                 ((App)App.Current).Beep(1);
                                                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Te veel pallets", $"Pallet kan niet gescant worden, het aantal pallets komt boven de te laden pallets van {TicketStockLineViewModel.TicketStockLine.Units}", "Ok");
@@ -589,14 +589,15 @@ namespace BrinoNex.Mobile.Pages
                         updateTicketLineStatus();
 
                         var originalColor = ssccFrame.BackgroundColor;
-                        // Green for 3 seconds means accepted; the entry is cleared and refocused
-                        // again afterwards.
+                        // Green for 3 seconds means accepted; the entry is refocused afterwards.
                         ssccFrame.BackgroundColor = Color.DarkSeaGreen;
 
                         await Task.Delay(3000);
 
                         ssccFrame.BackgroundColor = originalColor;
-                        ssccEntry.Text = "";
+                        // A pallet scanned during the flash stays in the entry.
+                        if (ssccEntry.Text == apiUnitOutbound.Barcode)
+                            ssccEntry.Text = "";
                         ssccEntry.Focus();
                     });
                 }
@@ -613,7 +614,9 @@ namespace BrinoNex.Mobile.Pages
                         await Task.Delay(3000);
 
                         ssccFrame.BackgroundColor = originalColor;
-                        ssccEntry.Text = "";
+                        // A pallet scanned during the flash stays in the entry.
+                        if (ssccEntry.Text == apiUnitOutbound.Barcode)
+                            ssccEntry.Text = "";
                         ssccEntry.Focus();
                     });
                 }

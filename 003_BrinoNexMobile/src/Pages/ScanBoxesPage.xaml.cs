@@ -16,7 +16,7 @@ namespace BrinoNex.Mobile.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScanBoxesPage : ContentPage, INotifyPropertyChanged
     {
-        public static readonly BindableProperty ScannedLinesProperty = BindableProperty.Create(nameof(ScannedLinesProperty), typeof(ObservableCollection<string>), typeof(ScanBoxesPage), new ObservableCollection<string>(), BindingMode.TwoWay);
+        public static readonly BindableProperty ScannedLinesProperty = BindableProperty.Create(nameof(ScannedLinesProperty), typeof(ObservableCollection<string>), typeof(ScanBoxesPage), null, BindingMode.TwoWay);
         public static readonly BindableProperty ScannedCountProperty = BindableProperty.Create(nameof(ScannedCountProperty), typeof(int), typeof(ScanBoxesPage), 0, BindingMode.TwoWay);
         public static readonly BindableProperty ApiLocationUnitInfoProperty = BindableProperty.Create(nameof(ApiLocationUnitInfoProperty), typeof(ApiLocationUnitInfo), typeof(ScanBoxesPage), null, BindingMode.TwoWay);
         public ObservableCollection<string> ScannedLines { get { return (ObservableCollection<string>)GetValue(ScannedLinesProperty); } set { SetValue(ScannedLinesProperty, value); OnPropertyChanged(); } }
@@ -48,14 +48,19 @@ namespace BrinoNex.Mobile.Pages
             ((App)Xamarin.Forms.Application.Current).History.LastSSCC = ssccEntry.Text;
 
 
-            // The lookups run off the UI thread, and this handler does not wait for them. A box
-            // scanned before they finish still posts using ssccEntry.Text, but the count refresh
-            // after a successful add reads ApiLocationUnitInfo.SSCC.
-            Task.Run(async () => {
+            // The lookups run on the UI thread after this handler, which does not wait for them.
+            // A box scanned before they finish posts and counts using ssccEntry.Text.
+            Device.BeginInvokeOnMainThread(async () => {
 
                 ApiLocationUnitInfo = await SSCCService.Details(ssccEntry.Text);
 
-                var apiUnitColli = await UnitColliService.Get(ApiLocationUnitInfo.SSCC);
+                var apiUnitColli = await UnitColliService.Get(ApiLocationUnitInfo?.SSCC);
+                if (apiUnitColli == null)
+                {
+                    ((App)Xamarin.Forms.Application.Current).Beep(1);
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Mislukt", "Het is mislukt om de pallet op te halen", "Ok");
+                    return;
+                }
 
                 // The count comes from the server total for the pallet, not from ScannedLines, so
                 // it includes boxes registered earlier or from other sessions.
@@ -136,7 +141,7 @@ namespace BrinoNex.Mobile.Pages
 
             // The server count is fetched again after each add rather than incremented locally, so
             // the completion check uses the server's total.
-            var apiUnitColli = await UnitColliService.Get(ApiLocationUnitInfo.SSCC);
+            var apiUnitColli = await UnitColliService.Get(ssccEntry.Text);
             ScannedCount = apiUnitColli.ColliScanned;
 
             // Completion needs exact equality. A count already above ColliAmount never triggers
@@ -154,10 +159,10 @@ namespace BrinoNex.Mobile.Pages
 
         void startOver()
         {
-            // Clearing the info blanks the bound labels. ScannedCount is not reset here and keeps
-            // showing until the next pallet lookup.
+            // Clearing the info blanks the bound labels, and box scans wait for the next pallet.
+            // ScannedCount is not reset here and keeps showing until the next pallet lookup.
             ApiLocationUnitInfo = null;
-            ScannedLines = new ObservableCollection<string>();
+            ScannedLines = null;
             boxesScanEntry.Text = "";
             ssccEntry.Text = "";
             ssccEntry.Focus();

@@ -32,7 +32,7 @@ namespace BrinoNex.Mobile.Pages
 			});
 		}
 
-		private void mergeButton_Pressed(object sender, EventArgs e)
+		private async void mergeButton_Pressed(object sender, EventArgs e)
 		{
 			Preferences.Set("ApiUrl", apiUrlEntry.Text);
 			int branchId;
@@ -57,7 +57,7 @@ namespace BrinoNex.Mobile.Pages
 			t.Start();
 			DependencyService.Get<IKeyboardHelper>().HideKeyboard();
 			Navigation.PopAsync(true);
-			t.Wait();
+			await t;
 		}
 	}
 }

@@ -11,16 +11,16 @@ namespace BrinoNex.Mobile.Pages
     public partial class TransferCollisPage : ContentPage
     {
         /// <summary>
-        /// The default collection is created once and shared as the default by every instance of
-        /// this page; Cancel replaces it with a fresh collection rather than clearing the shared
-        /// one.
+        /// Each instance of this page starts with its own empty collection; Cancel replaces it
+        /// with a fresh collection rather than clearing it.
         /// </summary>
         public static readonly BindableProperty ScannedLinesProperty =
                                 BindableProperty.Create("ScannedLinesProperty",
                                 typeof(ObservableCollection<string>),
                                 typeof(TransferCollisPage),
-                                new ObservableCollection<string>(),
-                                BindingMode.TwoWay);
+                                null,
+                                BindingMode.TwoWay,
+                                defaultValueCreator: bindable => new ObservableCollection<string>());
 
         public TransferCollisPage()
         {
@@ -201,8 +201,9 @@ namespace BrinoNex.Mobile.Pages
 
                 var printer = await PrinterPage.Show();
 
-                // This assumes the printer dialog always returns a printer; a cancelled dialog is
-                // not handled here.
+                // A dialog closed without a printer sends nothing.
+                if (printer == null)
+                    return;
                 transfer.Printer = printer.Id;
 
                 var result = await UnitColliService.TransferColliNew(transfer);

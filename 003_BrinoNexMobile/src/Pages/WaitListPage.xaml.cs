@@ -32,10 +32,11 @@ namespace BrinoNex.Mobile.Pages
         public static readonly BindableProperty ScannedLinesProperty = BindableProperty.Create(
             propertyName: "ScannedLinesProperty",
             returnType: typeof(System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo>),
-            defaultValue: new System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo>(),
+            defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay,
             propertyChanged: null,
-            declaringType: typeof(WaitListPage));
+            declaringType: typeof(WaitListPage),
+            defaultValueCreator: bindable => new System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo>());
 
         public System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo> ScannedLines { get => (System.Collections.ObjectModel.ObservableCollection<ApiLocationUnitInfo>)GetValue(ScannedLinesProperty); set { SetValue(ScannedLinesProperty, value); OnPropertyChanged("ScannedLines"); } }
 
