@@ -91,13 +91,16 @@ namespace BrinoNex.Mobile.Pages
             EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             var page = new AskHeightPage();
             page.Location = location;
-            page.Disappearing += (sender2, e2) => {
+            EventHandler closed = (sender2, e2) => {
                 waitHandle.Set();
             };
+            page.Disappearing += closed;
             await App.Current.MainPage.Navigation.PushModalAsync(page, true);
             // Blocks a thread-pool thread rather than the UI thread until the page closes, so the
             // caller's await resumes only after the modal is gone.
             await Task.Run(() => waitHandle.WaitOne());
+            page.Disappearing -= closed;
+            waitHandle.Dispose();
             // Returns the original location unchanged when the dialog was closed without a match.
             return page.Location;
         }

@@ -11,7 +11,7 @@ namespace BrinoNex.Mobile.Pages
           BindableProperty.Create(nameof(LastLocation), typeof(string), typeof(InboundMovePage), "Locatie: ");
 
         public static readonly BindableProperty ScanRowHeightProperty =
-          BindableProperty.Create(nameof(ScanRowHeight), typeof(float), typeof(OutboundPage), default(float));
+          BindableProperty.Create(nameof(ScanRowHeight), typeof(float), typeof(InboundMovePage), default(float));
 
         private DataTemplate CreateScanItemTemplate()
         {

@@ -25,12 +25,14 @@ namespace BrinoNex.Mobile.Pages
         private ApiTicket selectedTicket;
         private TicketStockLineViewModel selectedTicketStockLine;
         private ObservableCollection<TicketStockLineViewModel> ticketStockLineViewModels = new ObservableCollection<TicketStockLineViewModel>();
+        private Color ssccFrameColor;
 
         public InboundMovePage()
         {
             ScanLabels = new List<ScanLabelViewModel>();
             BindingContext = this;
             InitializeComponent();
+            ssccFrameColor = ssccFrame.BackgroundColor;
         }
 
         public string LastLocation
@@ -503,7 +505,7 @@ namespace BrinoNex.Mobile.Pages
                                     ((App) Application.Current).Beep(1);
                                     Device.BeginInvokeOnMainThread(async delegate
                                     {
-                                        var originalColor = ssccFrame.BackgroundColor;
+                                        var originalColor = ssccFrameColor;
                                         ssccFrame.BackgroundColor = Color.Red;
                                         await Task.Delay(3000);
                                         ssccFrame.BackgroundColor = originalColor;
@@ -521,12 +523,10 @@ namespace BrinoNex.Mobile.Pages
                                     unitMovementViewModel.Success = true;
                                     Device.BeginInvokeOnMainThread(async delegate
                                     {
-                                        // A move is recorded under the line that is selected when
-                                        // this runs on the main thread, which is not always the
-                                        // line it was sent for.
+                                        // A move is recorded under the line it was sent for.
                                         scannedUnits.Add(
                                             new KeyValuePair<int, UnitMovementViewModel>(
-                                                selectedTicketStockLine.TicketStockLine.Id,
+                                                unitMovementViewModel.UnitMovement.TicketStockLine_Id,
                                                 unitMovementViewModel));
                                         ssccEntry.Text = "";
                                         if (!holdLocation)
@@ -538,7 +538,7 @@ namespace BrinoNex.Mobile.Pages
                                         OnPropertyChanged("ScannedUnits");
                                         ssccEntry.Focus();
 
-                                        var originalColor = ssccFrame.BackgroundColor;
+                                        var originalColor = ssccFrameColor;
                                         ssccFrame.BackgroundColor = Color.DarkSeaGreen;
                                         await Task.Delay(3000);
                                         ssccFrame.BackgroundColor = originalColor;

@@ -20,6 +20,7 @@ namespace BrinoNex.Mobile.Pages
         private bool holdLocation;
         private List<UnitMovementViewModel> scannedUnits;
         private ApiLocation selectedLocation;
+        private Color ssccFrameColor;
 
         public MovePage()
         {
@@ -27,6 +28,7 @@ namespace BrinoNex.Mobile.Pages
             this.BindingContext = this;
 
             InitializeComponent();
+            ssccFrameColor = ssccFrame.BackgroundColor;
         }
 
         public List<UnitMovementViewModel> ScannedUnits
@@ -219,10 +221,9 @@ namespace BrinoNex.Mobile.Pages
                         ((App)Xamarin.Forms.Application.Current).Beep(1);
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            // The colour is captured inside the UI callback, so if two results
-                            // flash at once the second can capture the first's red or green and
-                            // restore that instead of the frame's normal colour.
-                            var originalColor = ssccFrame.BackgroundColor;
+                            // The frame's own colour, kept from the start, comes back after the
+                            // flash, also when two results flash at once.
+                            var originalColor = ssccFrameColor;
                             ssccFrame.BackgroundColor = Color.Red;
                             await Task.Delay(3000);
                             ssccFrame.BackgroundColor = originalColor;
@@ -259,7 +260,7 @@ namespace BrinoNex.Mobile.Pages
                             OnPropertyChanged(nameof(ScannedUnits));
                             this.ssccEntry.Focus();
 
-                            var originalColor = ssccFrame.BackgroundColor;
+                            var originalColor = ssccFrameColor;
                             ssccFrame.BackgroundColor = Color.DarkSeaGreen;
                             await Task.Delay(3000);
                             ssccFrame.BackgroundColor = originalColor;

@@ -28,6 +28,7 @@ namespace BrinoNex.Mobile.Pages
             // properties.
             BindingContext = this;
             InitializeComponent();
+            ssccFrameColor = ssccFrame.BackgroundColor;
         }
 
         TicketStockLineViewModel selectedTicketStockLine = new TicketStockLineViewModel();
@@ -37,6 +38,8 @@ namespace BrinoNex.Mobile.Pages
         decimal lastTemp = 0;
 
         ApiPrinter printer;
+
+        Color ssccFrameColor;
 
         public ObservableCollection<TicketStockLineViewModel> StockLineViewModels => TicketStockLineViewModels;
 
@@ -120,8 +123,7 @@ namespace BrinoNex.Mobile.Pages
                 OnPropertyChanged("SelectedTicketStockLine");
                 OnPropertyChanged("ScannedUnits");
 
-                // Runs in the background and reads TicketStockLineViewModel again when it runs,
-                // not the value set here.
+                // Runs in the background for the line set here.
                 updateTicketStocklineScannedUnits();
 
                 if(selectedTicketStockLine != null)
@@ -218,6 +220,7 @@ namespace BrinoNex.Mobile.Pages
 
         void updateTicketStocklineScannedUnits()
         {
+            var line = TicketStockLineViewModel;
             Task.Run(async () =>
             {
                 try
@@ -225,14 +228,14 @@ namespace BrinoNex.Mobile.Pages
                     // Marks units the server already reports as loaded on this line, so scans made
                     // earlier or on another device show up. Any failure is swallowed and leaves
                     // local state unchanged.
-                    var remoteLocationUnits = await Mobile.Services.TicketLineStatusService.Detail(TicketStockLineViewModel.TicketStockLine.Id);
+                    var remoteLocationUnits = await Mobile.Services.TicketLineStatusService.Detail(line.TicketStockLine.Id);
                     if (remoteLocationUnits != null){
                         foreach (var remoteUnit in remoteLocationUnits)
                         {
                             // Only entries not yet marked as loaded are matched. If two planned
                             // units share an SSCC, each server unit claims a different entry.
                             var stockLineLocationUnit =
-                                TicketStockLineViewModel.UnitOutboundViewModels.Find(x => x.ApiTicketLocationUnit.LocationUnit.SSCC.Equals(remoteUnit.SSCC) && x.ApiUnitOutbound == null);
+                                line.UnitOutboundViewModels.Find(x => x.ApiTicketLocationUnit.LocationUnit.SSCC.Equals(remoteUnit.SSCC) && x.ApiUnitOutbound == null);
                             if (stockLineLocationUnit != null)
                             {
                                 // Both Id and LocationUnit_Id take the remote unit's Id.
@@ -244,7 +247,7 @@ namespace BrinoNex.Mobile.Pages
                                     LocationUnit_Id = remoteUnit.Id,
                                     Netto = remoteUnit.Netto,
                                     Id = remoteUnit.Id,
-                                    RepackType = TicketStockLineViewModel.TicketStockLine.RepackType
+                                    RepackType = line.TicketStockLine.RepackType
                                 };
 
                                 stockLineLocationUnit.ApiTicketLocationUnit.IsTransferPallet = remoteUnit.IsTransfer;
@@ -311,6 +314,7 @@ namespace BrinoNex.Mobile.Pages
                     // movements.
                     await PrinterPage.Show();
                     await TemperaturePage.Ask((temp) => lastTemp = temp);
+                    ssccEntry.Text = "";
                     return;
                 }
 
@@ -399,6 +403,13 @@ namespace BrinoNex.Mobile.Pages
                                             if ((TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0) + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli > (int)TicketStockLineViewModel.TicketStockLine.ColliAmount)
                                             {
                                                 int col = (int)TicketStockLineViewModel.TicketStockLine.ColliAmount - (TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0);
+                                                // A line that already holds all its colli takes no more.
+                                                if (col <= 0)
+                                                {
+                                                    ((App)App.Current).Beep(1);
+                                                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Te veel colli", $"Pallet kan niet gescant worden, de {TicketStockLineViewModel.TicketStockLine.ColliAmount} colli van deze regel zijn al geladen", "Ok");
+                                                    break;
+                                                }
                                                 if (printer == null)
                                                     printer = await PrinterPage.Show();
                                                 if (printer == null)
@@ -588,7 +599,7 @@ namespace BrinoNex.Mobile.Pages
                         // update status, since new unit is moved to ticket
                         updateTicketLineStatus();
 
-                        var originalColor = ssccFrame.BackgroundColor;
+                        var originalColor = ssccFrameColor;
                         // Green for 3 seconds means accepted; the entry is refocused afterwards.
                         ssccFrame.BackgroundColor = Color.DarkSeaGreen;
 
@@ -606,7 +617,7 @@ namespace BrinoNex.Mobile.Pages
                     // nothing went well, so the ssccFrame turns orange for a moment
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        var originalColor = ssccFrame.BackgroundColor;
+                        var originalColor = ssccFrameColor;
                         // Orange for 3 seconds follows any refused result, after its alert has
                         // been queued.
                         ssccFrame.BackgroundColor = Color.Orange;

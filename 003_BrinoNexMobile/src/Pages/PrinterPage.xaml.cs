@@ -56,14 +56,17 @@ namespace BrinoNex.Mobile.Pages
         {
             EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             var page = new PrinterPage();
-            page.Disappearing += (sender, e) =>
+            EventHandler closed = (sender, e) =>
             {
                 waitHandle.Set();
             };
+            page.Disappearing += closed;
             await Application.Current.MainPage.Navigation.PushModalAsync(page);
             // The wait runs on a pool thread so the UI thread stays free; Disappearing fires on
             // any close, including back, and then the selection may be null.
             await Task.Run(() => waitHandle.WaitOne());
+            page.Disappearing -= closed;
+            waitHandle.Dispose();
 
             // Reading this getter also stores the choice in App.SelectedPrinter and History, so
             // the choice is remembered only when Show reads it here.

@@ -23,9 +23,12 @@ namespace BrinoNex.Mobile.Pages
         public int ScannedCount { get { return (int)GetValue(ScannedCountProperty); } set { SetValue(ScannedCountProperty, value); OnPropertyChanged(); } }
         public ApiLocationUnitInfo ApiLocationUnitInfo { get { return (ApiLocationUnitInfo)GetValue(ApiLocationUnitInfoProperty); } set { SetValue(ApiLocationUnitInfoProperty, value); OnPropertyChanged(); } }
 
+        Color boxesScanEntryColor;
+
         public ScanBoxesPage()
         {
             InitializeComponent();
+            boxesScanEntryColor = boxesScanEntry.BackgroundColor;
         }
 
         protected override void OnAppearing()
@@ -84,7 +87,7 @@ namespace BrinoNex.Mobile.Pages
                     // earlier boxes are not included.
                     if (!ScannedLines.Contains(boxesScanEntry.Text))
                     {
-                        var originalColor = boxesScanEntry.BackgroundColor;
+                        var originalColor = boxesScanEntryColor;
                         boxesScanEntry.BackgroundColor = Color.Orange;
                         // The entry stays disabled while the server call runs, so a second scan
                         // cannot start another Add for the same field.
@@ -114,7 +117,7 @@ namespace BrinoNex.Mobile.Pages
                         ((App)Xamarin.Forms.Application.Current).Beep(1);
                         Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Verkeerde doos", "Deze doos is reeds gescant", "Ok");
 
-                        var originalColor = boxesScanEntry.BackgroundColor;
+                        var originalColor = boxesScanEntryColor;
                         boxesScanEntry.BackgroundColor = Color.Red;
                         await Task.Delay(3000);
                         boxesScanEntry.BackgroundColor = originalColor;

@@ -95,10 +95,11 @@ namespace BrinoNex.Mobile.Pages
             var page = new TemperaturePage();
             page.TempMeasured = action;
 
-            page.Disappearing += (sender2, e2) =>
+            EventHandler closed = (sender2, e2) =>
             {
                 waitHandle.Set();
             };
+            page.Disappearing += closed;
 
             await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(page);
 
@@ -106,6 +107,8 @@ namespace BrinoNex.Mobile.Pages
             // caller resumes only after the modal is gone. Waiting here on the UI thread would
             // deadlock, because the page could never close.
             await Task.Run(() => waitHandle.WaitOne());
+            page.Disappearing -= closed;
+            waitHandle.Dispose();
         }
     }
 }

@@ -22,12 +22,15 @@ namespace BrinoNex.Mobile.Pages
                                 BindingMode.TwoWay,
                                 defaultValueCreator: bindable => new ObservableCollection<string>());
 
+        Color boxScanFrameColor;
+
         public TransferCollisPage()
         {
             // The page is its own binding context so the list view's ScannedLines binding resolves
             // against this page.
             BindingContext = this;
             InitializeComponent();
+            boxScanFrameColor = boxScanFrame.BackgroundColor;
         }
 
         protected override void OnAppearing()
@@ -132,9 +135,9 @@ namespace BrinoNex.Mobile.Pages
                     ScannedLines.Add(transfer.Barcode);
                     boxesScanEntry.Text = "";
                     OnPropertyChanged("ScannedLines");
-                    // The frame colour is saved and restored after the flash. A second scan during
-                    // the delay could capture the flash colour as the original.
-                    var originalColor = boxScanFrame.BackgroundColor;
+                    // The frame's own colour, kept from the start, comes back after the flash, also
+                    // when a second scan flashes during the delay.
+                    var originalColor = boxScanFrameColor;
                     boxScanFrame.BackgroundColor = Color.DarkSeaGreen;
                     await Task.Delay(500);
                     boxScanFrame.BackgroundColor = originalColor;
@@ -158,7 +161,7 @@ namespace BrinoNex.Mobile.Pages
                 {
                     ((App)App.Current).Beep(1);
                     Application.Current.MainPage.DisplayAlert("Colli mislukt", result, "Oke");
-                    var originalColor = boxScanFrame.BackgroundColor;
+                    var originalColor = boxScanFrameColor;
                     boxScanFrame.BackgroundColor = Color.Red;
                     // The longer red flash keeps a failure visible on the scanner, together with
                     // the beep and alert.
@@ -215,7 +218,7 @@ namespace BrinoNex.Mobile.Pages
                     boxesToScanEntry.Text = result.Data.ToString();
                     boxesScanEntry.Text = "";
                     OnPropertyChanged("ScannedLines");
-                    var originalColor = boxScanFrame.BackgroundColor;
+                    var originalColor = boxScanFrameColor;
                     boxScanFrame.BackgroundColor = Color.DarkSeaGreen;
                     await Task.Delay(500);
                     boxScanFrame.BackgroundColor = originalColor;
@@ -237,7 +240,7 @@ namespace BrinoNex.Mobile.Pages
                 {
                     ((App)App.Current).Beep(1);
                     Application.Current.MainPage.DisplayAlert("Colli mislukt", result != null ? result.Message : "error!", "Oke");
-                    var originalColor = boxScanFrame.BackgroundColor;
+                    var originalColor = boxScanFrameColor;
                     boxScanFrame.BackgroundColor = Color.Red;
                     await Task.Delay(3000);
                     boxScanFrame.BackgroundColor = originalColor;

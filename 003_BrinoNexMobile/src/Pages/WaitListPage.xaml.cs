@@ -43,7 +43,7 @@ namespace BrinoNex.Mobile.Pages
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(
             propertyName: "SelectedItemProperty",
             returnType: typeof(ApiLocationUnitInfo),
-            defaultValue: new ApiLocationUnitInfo(),
+            defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay,
             propertyChanged: null,
             declaringType: typeof(WaitListPage));
@@ -81,7 +81,10 @@ namespace BrinoNex.Mobile.Pages
             {
                 if (Item.Found)
                 {
-                    ScannedLines.Add(Item);
+                    // A second submit of the same pallet that passed the check above during the
+                    // lookup is not listed twice.
+                    if (!ScannedLines.Any(x => x.SSCC.Equals(number)))
+                        ScannedLines.Add(Item);
                     this.OnPropertyChanged("ScannedLines");
                 }
                 else
@@ -103,8 +106,7 @@ namespace BrinoNex.Mobile.Pages
 
         private async void printButton_Pressed(object sender, EventArgs e)
         {
-            // SelectedItem defaults to a new ApiLocationUnitInfo rather than null, so this check
-            // passes even before any row is picked.
+            // SelectedItem stays null until a row is picked.
             if (SelectedItem != null)
             {
                 var printer = await PrinterPage.Show();
