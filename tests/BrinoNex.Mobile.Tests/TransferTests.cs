@@ -42,6 +42,7 @@ namespace BrinoNex.Mobile.Tests
             run.Open("Hevelen", "Hevelen");
             run.Scan(From);
             run.Scan(To);
+            run.Shows("[Scan de doos: ] <- focus");
             run.Scan(Box2);
             run.Shows("1. " + Box2);
             run.Tap("SCHERM TERUG GAAN");
