@@ -64,7 +64,7 @@ namespace BrinoNex.Mobile.Pages
             scannerEntry.Focus();
         }
 
-        void Button_Pressed(object sender, EventArgs e)
+        void heightButton_Pressed(object sender, EventArgs e)
         {
             string newLocationNumber;
             int newHeight = Int32.Parse(((Button)sender).Text);
@@ -105,12 +105,12 @@ namespace BrinoNex.Mobile.Pages
             return page.Location;
         }
 
-        void Button_Pressed_1(object sender, EventArgs e)
+        void closeButton_Pressed(object sender, EventArgs e)
         {
             Navigation.PopModalAsync(true);
         }
 
-        void Entry_Completed(object sender, EventArgs e)
+        void scannerEntry_Completed(object sender, EventArgs e)
         {
             Entry textBox = (Entry)sender;
             if (!string.IsNullOrWhiteSpace(textBox.Text))

@@ -32,7 +32,7 @@ namespace BrinoNex.Mobile.Pages
 			});
 		}
 
-		private async void mergeButton_Pressed(object sender, EventArgs e)
+		private async void saveButton_Pressed(object sender, EventArgs e)
 		{
 			Preferences.Set("ApiUrl", apiUrlEntry.Text);
 			int branchId;
