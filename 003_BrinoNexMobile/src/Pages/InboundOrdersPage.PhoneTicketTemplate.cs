@@ -39,32 +39,32 @@ namespace BrinoNex.Mobile.Pages
                 // "*" gives the origin column whatever width is left after the fixed 180 units.
                 root.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") });
 
-                var label = new Label
+                var numberLabel = new Label
                 {
                     Style = Application.Current.Resources["listValue"] as Style
                 };
-                label.SetValue(Grid.ColumnProperty, 0);
-                label.SetBinding(Label.TextProperty, new Binding("Number"));
-                label.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
-                root.Children.Add(label);
+                numberLabel.SetValue(Grid.ColumnProperty, 0);
+                numberLabel.SetBinding(Label.TextProperty, new Binding("Number"));
+                numberLabel.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
+                root.Children.Add(numberLabel);
 
-                var label1 = new Label
+                var dockNumberLabel = new Label
                 {
                     Style = Application.Current.Resources["listValue"] as Style
                 };
-                label1.SetValue(Grid.ColumnProperty, 1);
-                label1.SetBinding(Label.TextProperty, new Binding("DockNumber"));
-                label1.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
-                root.Children.Add(label1);
+                dockNumberLabel.SetValue(Grid.ColumnProperty, 1);
+                dockNumberLabel.SetBinding(Label.TextProperty, new Binding("DockNumber"));
+                dockNumberLabel.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
+                root.Children.Add(dockNumberLabel);
 
-                var label2 = new Label
+                var originNameLabel = new Label
                 {
                     Style = Application.Current.Resources["listValue"] as Style
                 };
-                label2.SetValue(Grid.ColumnProperty, 2);
-                label2.SetBinding(Label.TextProperty, new Binding("OriginName"));
-                label2.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
-                root.Children.Add(label2);
+                originNameLabel.SetValue(Grid.ColumnProperty, 2);
+                originNameLabel.SetBinding(Label.TextProperty, new Binding("OriginName"));
+                originNameLabel.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
+                root.Children.Add(originNameLabel);
 
                 return viewcell;
             }).CreateContent();

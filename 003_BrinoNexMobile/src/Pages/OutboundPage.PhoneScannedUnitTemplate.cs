@@ -66,11 +66,10 @@ namespace BrinoNex.Mobile.Pages
 				amountLabel.SetBinding(Label.TextProperty, "Amount");
 				grid.Children.Add(amountLabel);
 
-				var view = new ViewCell
+				return new ViewCell
 				{
 					View = grid
 				};
-				return view;
 			}
 
 			/// <summary>
