@@ -3,17 +3,6 @@ namespace BrinoNex.ApiModels
     using System;
 
     /// <summary>
-    /// A storage location, which can be matched by its barcode as well as by Id.
-    /// </summary>
-    public class ApiLocation
-    {
-        public int Id { get; set; }
-        public string Number { get; set; }
-        public string BarCode { get; set; }
-        public int Height { get; set; }
-    }
-
-    /// <summary>
     /// Records a unit moved to a location for a ticket stock line, with weights, temperature and
     /// optional SSCC label printing.
     /// </summary>
