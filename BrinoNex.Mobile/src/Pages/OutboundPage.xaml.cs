@@ -337,7 +337,7 @@ namespace BrinoNex.Mobile.Pages
 
                     // A pending PrepareForTransfer action takes priority over the transfer and repack handling.
                     // It sends the planned colli, bruto and netto through Prepare instead of
-                    // PostUnitOubound.
+                    // PostUnitOutbound.
                     if (selectedTicketStockLine.TicketLineStatus?.NextAction != null && selectedTicketStockLine.TicketLineStatus.NextAction.Action == ApiActionType.PrepareForTransfer)
                     {
                         makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli, 
@@ -373,7 +373,7 @@ namespace BrinoNex.Mobile.Pages
                                             makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli,
                                                                    selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Bruto,
                                                                    selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Netto, ApiRepackType.None,
-                                                                   (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                                   (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
                                             break;
                                         }
                                         
@@ -391,7 +391,7 @@ namespace BrinoNex.Mobile.Pages
                                         makeMovement(true, printer.Id, 0,
                                                                0,
                                                                netto, ApiRepackType.Netto,
-                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
                                         
                                         break;
                                     }
@@ -402,9 +402,9 @@ namespace BrinoNex.Mobile.Pages
                                             // check if colli amount + this colli amount is higher than the unit amount.
                                             if ((TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0) + selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli > (int)TicketStockLineViewModel.TicketStockLine.ColliAmount)
                                             {
-                                                int col = (int)TicketStockLineViewModel.TicketStockLine.ColliAmount - (TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0);
+                                                int missingColli = (int)TicketStockLineViewModel.TicketStockLine.ColliAmount - (TicketStockLineViewModel.TicketLineStatus?.LoadedColli ?? 0);
                                                 // A line that already holds all its colli takes no more.
-                                                if (col <= 0)
+                                                if (missingColli <= 0)
                                                 {
                                                     ((App)App.Current).Beep(1);
                                                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Te veel colli", $"Pallet kan niet gescant worden, de {TicketStockLineViewModel.TicketStockLine.ColliAmount} colli van deze regel zijn al geladen", "Ok");
@@ -415,10 +415,10 @@ namespace BrinoNex.Mobile.Pages
                                                 if (printer == null)
                                                     break;
 
-                                                makeMovement(true, printer.Id, col,
+                                                makeMovement(true, printer.Id, missingColli,
                                                                        0,
                                                                        0, ApiRepackType.Colli,
-                                                                       (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                                       (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
                                                 break;
                                             }
 
@@ -426,7 +426,7 @@ namespace BrinoNex.Mobile.Pages
                                             makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Colli,
                                                        selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Bruto,
                                                        selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.Netto, ApiRepackType.None,
-                                                       (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                       (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
                                             break;
                                         }
 
@@ -440,7 +440,7 @@ namespace BrinoNex.Mobile.Pages
                                         makeMovement(true, printerModel.Id, (int)colli,
                                                                0,
                                                                0, ApiRepackType.Colli,
-                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
 
                                         break;
                                     }
@@ -459,7 +459,7 @@ namespace BrinoNex.Mobile.Pages
                                         makeMovement(false, 0, (int)selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.LocationUnit.ColliAmount,
                                                                selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.LocationUnit.Bruto,
                                                                selectedTicketStocklineLocationUnit.ApiTicketLocationUnit.LocationUnit.Netto, ApiRepackType.None,
-                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOubound(api));
+                                                               (ApiUnitOutbound api) => Mobile.Services.UnitOutboundService.PostUnitOutbound(api));
                                         break;
                                     }
                             }
@@ -522,7 +522,7 @@ namespace BrinoNex.Mobile.Pages
             // Move To Ticket.
             Task.Run(async () =>
             {
-                // action is either PostUnitOubound or Prepare, as chosen by the caller.
+                // action is either PostUnitOutbound or Prepare, as chosen by the caller.
                 var result = await action(apiUnitOutbound); 
 
                 // Any result not listed below, including null, counts as success and marks the

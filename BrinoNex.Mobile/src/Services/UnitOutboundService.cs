@@ -8,7 +8,7 @@ namespace BrinoNex.Mobile.Services
 {
     public class UnitOutboundService
     {
-        public static Task<string> PostUnitOubound(ApiUnitOutbound unitOutbound)
+        public static Task<string> PostUnitOutbound(ApiUnitOutbound unitOutbound)
         {
             return Send("api/unitoutbound", unitOutbound);
         }
